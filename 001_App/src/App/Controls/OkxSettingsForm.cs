@@ -1,0 +1,129 @@
+using VellaVel.Enums;
+using VellaVel.Enums.Okx;
+using VellaVel.Models.Settings;
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace App.Controls
+{
+    internal partial class OkxSettingsForm : global::FileDialogs.SettingsFormBase<OkxSettings>
+    {
+        private TextBox apiBaseUrlTextBox;
+
+        private LabelTextBox apiBaseUrlLabel;
+
+        private ComboBox endpointTypeComboBox;
+
+        private LabelTextBox endpointTypeLabel;
+
+        private CheckBox syncPositionsAtStartupCheckBox;
+
+        private LabelTextBox apiKeyLabel;
+
+        private TextBox apiKeyTextBox;
+
+        private LabelTextBox secretKeyLabel;
+
+        private TextBox secretKeyTextBox;
+
+        private CheckBox logHeadersCheckBox;
+
+        private LabelTextBox extraLabel1;
+
+        private LabelTextBox extraLabel2;
+
+        private TextBox extraTextBox1;
+
+        private TextBox extraTextBox2;
+
+        private LabelTextBox extraLabel3;
+
+        private TextBox extraTextBox3;
+
+        private CheckBox extraCheckBox;
+
+        private LabelTextBox tradeModeLabel;
+
+        private ComboBox tradeModeComboBox;
+
+        private System.ComponentModel.IContainer components = null;
+
+        public OkxSettingsForm(string directory)
+            : base(StringTables.EncodedStrings.ResourceString86(), StringTables.EncodedStrings.ResourceString87(), directory)
+        {
+            this.InitializeComponent();
+            endpointTypeComboBox.DataSource = (from a in (from CommonEndpointType a in Enum.GetValues(typeof(CommonEndpointType)).Cast<CommonEndpointType>()
+                                                          select new NamedValue<int>
+                                                          {
+                                                              Value = (int)a,
+                                                              Name = a.ToString()
+                                                          })
+                                               select a).ToArray();
+            endpointTypeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
+            endpointTypeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
+            // Fills the trade modes once for the initial endpoint before the handler is attached,
+            // so this first fill does not run twice.
+            this.UpdateTradeModes();
+            // Subscribed before loading, so any endpoint set while loading also refreshes the
+            // trade modes.
+            endpointTypeComboBox.SelectedValueChanged += EndpointTypeComboBox_SelectedValueChanged;
+            base.TryLoadSettings();
+        }
+
+        /// <summary>
+        /// Rebuilds the trade-mode list for the current endpoint. Spot allows only Cash, and every
+        /// other endpoint allows everything except Cash.
+        /// </summary>
+        private void UpdateTradeModes()
+        {
+            // The endpoint combo is locked during the rebuild and then restored to its earlier
+            // state rather than forced on.
+            bool enabled = endpointTypeComboBox.Enabled;
+            endpointTypeComboBox.Enabled = false;
+            System.Collections.Generic.IEnumerable<OkxTradeMode> enumerable = Enum.GetValues(typeof(OkxTradeMode)).Cast<OkxTradeMode>();
+            int selectedIndex;
+            // A null SelectedValue cannot be unboxed, so this throws when no endpoint is selected.
+            if ((CommonEndpointType)endpointTypeComboBox.SelectedValue == CommonEndpointType.Spot)
+            {
+                enumerable = enumerable.Where((OkxTradeMode u) => u == OkxTradeMode.Cash);
+                selectedIndex = 0;
+            }
+            else
+            {
+                enumerable = enumerable.Where((OkxTradeMode u) => u != OkxTradeMode.Cash);
+                selectedIndex = 1;
+            }
+            tradeModeComboBox.DataSource = (from u in enumerable
+                                            select new NamedValue<int?>
+                                            {
+                                                // The display name comes from the member's
+                                                // DescriptionAttribute and falls back to the enum
+                                                // name.
+                                                Value = (int?)u,
+                                                Name = ((DescriptionAttribute)Attribute.GetCustomAttribute(u.GetType().GetField(u.ToString()), typeof(DescriptionAttribute)))?.Description ?? u.ToString()
+                                            }).ToArray();
+            tradeModeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
+            tradeModeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
+            // SelectedValue is matched against item values, so 0 or 1 selects the trade mode with
+            // that number rather than a list position.
+            tradeModeComboBox.SelectedValue = selectedIndex;
+            endpointTypeComboBox.Enabled = enabled;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void EndpointTypeComboBox_SelectedValueChanged(object sender, EventArgs e)
+        {
+            UpdateTradeModes();
+        }
+    }
+}

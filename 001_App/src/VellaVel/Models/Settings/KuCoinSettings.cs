@@ -1,0 +1,37 @@
+using System.Runtime.Serialization;
+
+using JetBrains.Annotations;
+
+using VellaVel.Enums;
+
+namespace VellaVel.Models.Settings
+{
+    /// <summary>
+    /// KuCoin connection and API settings
+    /// </summary>
+    [DataContract]
+    internal class KuCoinSettings : BaseHttpApiSettings<CommonEndpointType>
+    {
+        /// <summary>
+        /// Passphrase that was set along with API keys
+        /// </summary>
+        [NotNull]
+        [DataMember(IsRequired = true)]
+        public string Passphrase { get; set; } = null;
+
+        /// <summary>
+        /// Gets or sets quote currency<br/>
+        /// Currency by which bases are quoted
+        /// </summary>
+        [NotNull]
+        [DataMember(IsRequired = true)]
+        public string QuoteCurrency { get; set; } = null;
+
+        /// <summary>
+        /// Gets or sets mtprofit currency (if different from the quote one)
+        /// </summary>
+        [CanBeNull]
+        [DataMember(IsRequired = false)]
+        public string MtProfitCurrency { get; set; } = null;
+    }
+}

@@ -1,0 +1,86 @@
+namespace IBApi
+{
+    public class CommissionReport
+    {
+        public string ExecId { get; set; }
+        public double Commission { get; set; }
+        public string Currency { get; set; }
+        public double RealizedPNL { get; set; }
+        public double Yield { get; set; }
+        public int YieldRedemptionDate { get; set; }
+
+        public CommissionReport()
+        {
+            Commission = 0.0;
+            RealizedPNL = 0.0;
+            Yield = 0.0;
+            YieldRedemptionDate = 0;
+        }
+
+        /// <summary>
+        /// Two reports are equal when their ExecId values match, whatever their other fields; a
+        /// non-CommissionReport or null argument is never equal.
+        /// </summary>
+        public override bool Equals(object other)
+        {
+            bool boolTemp;
+            CommissionReport report = other as CommissionReport;
+            if (report == null)
+            {
+                boolTemp = false;
+            }
+            else
+            {
+                // Reference check, because no == operator is declared on this class.
+                if (this == other)
+                {
+                    boolTemp = true;
+                }
+                else
+                {
+                    // string.Equals treats two null ExecIds as equal.
+                    boolTemp = string.Equals(this.ExecId, report.ExecId);
+                }
+            }
+            return boolTemp;
+        }
+
+        public override int GetHashCode()
+        {
+            int s1 = 662669467;
+            s1 = s1 * -1521134295 + System.Collections.Generic.EqualityComparer<string>.Default.GetHashCode(this.ExecId);
+            s1 = s1 * -1521134295 + this.Commission.GetHashCode();
+            s1 = s1 * -1521134295 + System.Collections.Generic.EqualityComparer<string>.Default.GetHashCode(this.Currency);
+            s1 = s1 * -1521134295 + this.RealizedPNL.GetHashCode();
+            s1 = s1 * -1521134295 + this.Yield.GetHashCode();
+            s1 = s1 * -1521134295 + this.YieldRedemptionDate.GetHashCode();
+            return s1;
+        }
+    }
+
+    public class ContractDescription
+    {
+        public Contract Contract { get; set; }
+        public string[] DerivativeSecTypes { get; set; }
+
+        public ContractDescription()
+        {
+            Contract = new Contract();
+        }
+
+        public ContractDescription(Contract contract, string[] derivativeSecTypes)
+        {
+            this.Contract = contract;
+            this.DerivativeSecTypes = derivativeSecTypes;
+        }
+
+        /// <summary>
+        /// Contract and DerivativeSecTypes must both be non-null here, or this throws; an empty
+        /// array prints as empty brackets.
+        /// </summary>
+        public override string ToString()
+        {
+            return this.Contract.ToString() + " derivativeSecTypes [" + string.Join(", ", this.DerivativeSecTypes) + "]";
+        }
+    }
+}
