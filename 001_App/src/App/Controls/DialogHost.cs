@@ -20,6 +20,10 @@ namespace App.Controls {
 			return form.ShowDialog();
 		}
 		/// <summary>
+		/// Closes the shown form on its own thread and waits for it.
+		/// </summary>
+		public void Close() => (form as System.Windows.Forms.Control)?.Invoke(new System.Windows.Forms.MethodInvoker(form.Close));
+		/// <summary>
 		/// Runs the close and dispose on the form's own thread and waits for it to finish. Does
 		/// nothing if no form has been created yet.
 		/// </summary>

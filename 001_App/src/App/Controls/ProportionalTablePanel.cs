@@ -31,12 +31,13 @@ namespace App.Controls
                     totalWidth += columnWidths[i];
                 }
             }
-            // For example, 300 px over three columns gives 100 each. A column whose counter
-            // exceeds the remainder gets the base width, and the others get one more pixel. With
-            // no flexible columns the loop does nothing.
+            // For example, 300 px over three columns gives 100 each, and 302 px gives 101, 101
+            // and 100. The counter runs from 1; a column whose counter exceeds the remainder gets
+            // the base width, and the others get one more pixel. With no flexible columns the
+            // loop does nothing.
             double baseWidth = Math.Truncate((double)totalWidth / (double)flexibleColumns.Count);
             float remainder = totalWidth % (float)flexibleColumns.Count;
-            int position = 1;
+            int position = 0;
             for (int j = 0; j < flexibleColumns.Count; j++)
             {
                 // Every flexible column becomes Absolute, so later calls find none and change

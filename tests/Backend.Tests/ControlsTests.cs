@@ -1,0 +1,136 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using App.Controls;
+using FileDialogs;
+using Xunit;
+
+namespace Backend.Tests
+{
+    public class ControlsTests
+    {
+        [Fact]
+        public void DialogHostClosesAndRefreshesWithHostAsSender()
+        {
+            var dialog = new ShownDialog<Form>(() => new Form());
+            Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, dialog.Do(form => Thread.CurrentThread.ManagedThreadId));
+            dialog.Host.Close();
+            Assert.True(dialog.Closed.Wait(10000));
+            Assert.Same(dialog.Host, dialog.ClosedSender);
+
+            var refreshed = new ShownDialog<Form>(() => new Form());
+            refreshed.Host.Refresh();
+            Assert.True(refreshed.Closed.Wait(10000));
+            Assert.True(refreshed.Form.IsDisposed);
+        }
+
+        [Fact]
+        public void FileDialogRunnerReportsCompletedOnCancel()
+        {
+            var completed = new ManualResetEventSlim();
+            string selected = null;
+            OpenFileDialog shown = null;
+            var runner = new FileDialogRunner<OpenFileDialog>
+            {
+                FileSelected = file => selected = file,
+                Configure = dialog => shown = dialog
+            };
+            runner.SetTitle("pick");
+            runner.SetCompleted(completed.Set);
+            runner.Start();
+            Form dialogForm = null;
+            for (var i = 0; i < 200 && dialogForm == null; i++)
+            {
+                Thread.Sleep(100);
+                dialogForm = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "pick");
+            }
+            Assert.NotNull(shown);
+            Assert.NotNull(dialogForm);
+            dialogForm.Invoke(new MethodInvoker(() => dialogForm.DialogResult = DialogResult.Cancel));
+            Assert.True(completed.Wait(10000));
+            Assert.Null(selected);
+        }
+
+        [Fact]
+        public void ExceptionFormatterListsInnerExceptionsUpToDepth()
+        {
+            var error = new InvalidOperationException("outer", new ArgumentException("middle", new TimeoutException("deep")));
+            var text = error.Format("-", 30);
+            Assert.Contains("outer", text);
+            Assert.Contains("middle", text);
+            Assert.Contains("deep", text);
+
+            var cut = error.Format("-", 2);
+            Assert.Contains("middle", cut);
+            Assert.DoesNotContain("deep", cut);
+
+            // Each inner exception of an aggregate gets its own numbered entry.
+            var aggregate = new AggregateException(new ArgumentException("a"), new FormatException("b"), new TimeoutException("c")).Format("-", 30);
+            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(aggregate, StringTables.EncodedStrings.ResourceString25()).Count);
+        }
+
+        [Fact]
+        public void EventLogWriterWritesFormattedException()
+        {
+            // Mono keeps the event log in files under this folder.
+            if (Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") == null)
+            {
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "eventlog-" + Guid.NewGuid().ToString("N")));
+            }
+            EventLogWriter.WriteLog(EventLogEntryType.Error, "message", new InvalidOperationException("broken"));
+            using var log = new EventLog(StringTables.EncodedStrings.ResourceString18());
+            var entry = log.Entries.Cast<EventLogEntry>().Last();
+            Assert.StartsWith("message", entry.Message);
+            Assert.Contains("broken", entry.Message);
+            Assert.Equal(EventLogEntryType.Error, entry.EntryType);
+        }
+
+        [Fact]
+        public void ProportionalTablePanelSplitsWidthWithoutLoss()
+        {
+            using var panel = new ProportionalTablePanel { ColumnCount = 3 };
+            for (var i = 0; i < 3; i++) panel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.3f));
+            panel.Width = 302;
+            panel.DistributeColumnWidths();
+            var widths = panel.ColumnStyles.Cast<ColumnStyle>().Select(style => style.Width).ToArray();
+            Assert.Equal(302f, widths.Sum());
+            Assert.Equal(new[] { 101f, 101f, 100f }, widths);
+        }
+
+        [Fact]
+        public void AutoSizeLabelTakesMeasuredTextSize()
+        {
+            using var label = new AutoSizeLabel();
+            var small = label.Size;
+            Assert.Equal(label.MinimumSize, small);
+            label.Font = new System.Drawing.Font(label.Font.FontFamily, label.Font.Size * 3);
+            Assert.True(label.Width > small.Width);
+            Assert.Equal(label.MinimumSize, label.Size);
+            label.Size = new System.Drawing.Size(1, 1);
+            Assert.Equal(label.MinimumSize, label.Size);
+        }
+
+        [Fact]
+        public void SecureTextBoxHoldsText()
+        {
+            using var box = new SecureTextBox();
+            box.CreateControl();
+            box.Text = "secret";
+            Assert.True(box.IsHandleCreated);
+            Assert.Equal("secret", box.Text);
+        }
+
+        [Fact]
+        public void JsonHelperRoundTripsSettings()
+        {
+            var settings = new VellaVel.Models.Settings.KrakenSettings { ApiBaseUrl = "u", ApiKey = "k", SecretKey = "s", QuoteCurrency = "USD", EndpointType = VellaVel.Enums.CommonEndpointType.Spot };
+            var back = JsonHelper.FromJson<VellaVel.Models.Settings.KrakenSettings>(JsonHelper.ToJson(settings));
+            Assert.Equal("USD", back.QuoteCurrency);
+            Assert.Equal(VellaVel.Enums.CommonEndpointType.Spot, back.EndpointType);
+            Assert.Null(back.MtProfitCurrency);
+        }
+    }
+}
