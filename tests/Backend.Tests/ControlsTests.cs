@@ -27,31 +27,52 @@ namespace Backend.Tests
             Assert.True(refreshed.Form.IsDisposed);
         }
 
-        [Fact]
-        public void FileDialogRunnerReportsCompletedOnCancel()
+        private static void Walk(Control control, Action<Control> action)
+        {
+            action(control);
+            foreach (Control child in control.Controls) Walk(child, action);
+        }
+
+        /// <summary>
+        /// Shows an OpenFileDialog through the runner, then answers it: with a file name typed
+        /// and Open clicked, or with Cancel.
+        /// </summary>
+        private static string RunFileDialog(string file, bool ok)
         {
             var completed = new ManualResetEventSlim();
             string selected = null;
-            OpenFileDialog shown = null;
-            var runner = new FileDialogRunner<OpenFileDialog>
-            {
-                FileSelected = file => selected = file,
-                Configure = dialog => shown = dialog
-            };
+            var runner = new FileDialogRunner<OpenFileDialog> { FileSelected = name => selected = name };
             runner.SetTitle("pick");
+            runner.SetInitialDirectory(Path.GetDirectoryName(file));
             runner.SetCompleted(completed.Set);
             runner.Start();
-            Form dialogForm = null;
-            for (var i = 0; i < 200 && dialogForm == null; i++)
+            Form dialog = null;
+            for (var i = 0; i < 200 && dialog == null; i++)
             {
                 Thread.Sleep(100);
-                dialogForm = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "pick");
+                dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "pick");
             }
-            Assert.NotNull(shown);
-            Assert.NotNull(dialogForm);
-            dialogForm.Invoke(new MethodInvoker(() => dialogForm.DialogResult = DialogResult.Cancel));
+            Assert.NotNull(dialog);
+            dialog.Invoke(new MethodInvoker(() =>
+            {
+                Button answer = null;
+                Walk(dialog, control =>
+                {
+                    if (control is ComboBox box && box.DropDownStyle == ComboBoxStyle.DropDown) box.Text = Path.GetFileName(file);
+                    if (control is Button button && button.Text == (ok ? "Open" : "Cancel")) answer = button;
+                });
+                answer.PerformClick();
+            }));
             Assert.True(completed.Wait(10000));
-            Assert.Null(selected);
+            return selected;
+        }
+
+        [Fact]
+        public void FileDialogRunnerReportsChosenFileAndCompletes()
+        {
+            var file = Path.GetTempFileName();
+            Assert.Equal(file, RunFileDialog(file, true));
+            Assert.Null(RunFileDialog(file, false));
         }
 
         [Fact]
