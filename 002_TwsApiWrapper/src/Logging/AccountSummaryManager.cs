@@ -33,11 +33,9 @@ namespace Logging
         public AccountSummaryManager(TwsEventAdapter client, ILogger logger)
             : base(client, logger)
         {
-            Client.AddAccountSummaryHandler(AccountSummaryReceived);
-            Client.AddAccountSummaryEndHandler(AccountSummaryEnded);
-            // Errors are registered through the account-summary handler method, with ErrorReceived
-            // as the callback.
-            Client.AddAccountSummaryHandler(ErrorReceived);
+            Client.AccountSummary += AccountSummaryReceived;
+            Client.AccountSummaryEnd += AccountSummaryEnded;
+            Client.Error += ErrorReceived;
         }
         //-------------------------------------------
         public int RequestAccountSummary(string group, string tags)
@@ -171,7 +169,7 @@ namespace Logging
                     {
                         // Serializes the gathered data and then drops it, so each batch is handed
                         // out only once.
-                        result = ObjectCloner.ToJson(requestData.Response);
+                        result = ObjectCloner.Serialize(requestData.Response);
                         requestData.Response = null;
                     }
                     else

@@ -54,7 +54,7 @@ namespace Logging
 		/// <summary>
 		/// Converts a valid DateTime to its UTC unix timestamp representation
 		/// </summary>
-		public static ulong ToUnixSeconds(this DateTime dateTime)
+		public static ulong FromDateTime(this DateTime dateTime)
 		{
 			// DateTimeZero has Unspecified kind, and Subtract ignores Kind, so the caller must
 			// pass a UTC value. Fractions are truncated, so 1.9 s gives 1. Values before 1970 give

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Timers;
+using App.Controls;
 using IBApi;
 using Localization;
 using Logging;
@@ -128,7 +129,7 @@ namespace TwsApiWrapper
 			catch (Exception ex)
 			{
 				errorCode = 1;
-				errorDescription = "Error while initializing logging" + Environment.NewLine + ex.FormatToInfoString(StringTable.ResourceString12(), 30);
+				errorDescription = "Error while initializing logging" + Environment.NewLine + ex.Format(StringTable.ResourceString12(), 30);
 
 				LogManager.Shutdown();
 
@@ -145,7 +146,7 @@ namespace TwsApiWrapper
 				// to it before eConnect, so errors raised while connecting still reach the Errors
 				// queue.
 				WrapperEvents = new TwsEventAdapter(IBSignal);
-				WrapperEvents.ErrorReceived += EventsWrapperOnErrorReceived;
+				WrapperEvents.Error += EventsWrapperOnErrorReceived;
 
 				// GeneralOrders is built before eConnect, unlike the other managers, because
 				// WaitTillConnectionActive below is called on it. The other managers are only
@@ -160,7 +161,7 @@ namespace TwsApiWrapper
 				catch (Exception ex)
 				{
 					errorCode = 2;
-					errorDescription = TWS_CONNECTION_EX_TEXT + Environment.NewLine + ex.FormatToInfoString(StringTable.ResourceString12(), 30);
+					errorDescription = TWS_CONNECTION_EX_TEXT + Environment.NewLine + ex.Format(StringTable.ResourceString12(), 30);
 
 					LogManager.rootLogger?.Error("Exception while trying to establish a connection", ex);
 
@@ -984,7 +985,7 @@ namespace TwsApiWrapper
 				Contracts?.ClearAllData();
 				Executions?.ClearAllData();
 				Positions?.UnsubscribeFromPositions();
-				AccountSummary?.Dispose();
+				AccountSummary?.CancelAllRequests();
 
 				// Subscriptions are cancelled and data cleared before the socket is closed, while
 				// requests can still be sent.
