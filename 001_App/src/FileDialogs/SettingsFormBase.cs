@@ -40,7 +40,7 @@ namespace FileDialogs
             SyncIntervalNumericUpDown = new NumericUpDown { Minimum = 1, Maximum = 86400, Value = BaseSettings.DefaultSyncIntervalValue, Size = new System.Drawing.Size(113, 23) };
             ValidationErrorLabel = new Label { AutoSize = true, ForeColor = System.Drawing.Color.Red, Visible = false, Text = StringTables.EncodedStrings.ResourceString148() };
             EnabledCheckBox = new CheckBox { AutoSize = true, Text = StringTables.EncodedStrings.ResourceString149() };
-            InfoLabel = new Label { AutoSize = true };
+            InfoLabel = new Label { AutoEllipsis = true, Size = new System.Drawing.Size(130, 15) };
             OkDialogButton = new Button { Size = new System.Drawing.Size(75, 23), Text = StringTables.EncodedStrings.ResourceString150() };
             CancelDialogButton = new Button { Size = new System.Drawing.Size(75, 23), Text = StringTables.EncodedStrings.ResourceString151(), DialogResult = DialogResult.Cancel };
             EnabledCheckBox.CheckedChanged += (sender, e) => SetDetailsEnabled(EnabledCheckBox.Checked);
