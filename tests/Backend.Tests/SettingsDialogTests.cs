@@ -27,12 +27,13 @@ namespace Backend.Tests
             "gateio" => new GateIoSettingsForm(directory),
             "kraken" => new KrakenSettingsForm(directory),
             "kucoin" => new KuCoinSettingsForm(directory),
+            "http" => new HttpApiSettingsForm<BaseHttpApiSettings<CommonEndpointType>, CommonEndpointType>("title", "settings", directory),
             _ => new IbSettingsForm(directory)
         });
 
         private static readonly string[] TextBoxes = { "apiBaseUrlTextBox", "apiKeyTextBox", "secretKeyTextBox", "extraTextBox1", "extraTextBox2", "extraTextBox3", "textBox1", "textBox2" };
 
-        private static TextBox[] Boxes(Form form) => TextBoxes.Select(name => form.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(form) as TextBox).Where(box => box != null).ToArray();
+        private static TextBox[] Boxes(Form form) => TextBoxes.Select(name => form.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.IgnoreCase)?.GetValue(form) as TextBox).Where(box => box != null).ToArray();
 
         private static void Fill(Form form)
         {
@@ -99,6 +100,7 @@ namespace Backend.Tests
         [Theory]
         [MemberData(nameof(Exchanges))]
         [InlineData("ib")]
+        [InlineData("http")]
         public void EmptyRequiredFieldKeepsDialogOpen(string exchange)
         {
             var dialog = Show(exchange, dir);

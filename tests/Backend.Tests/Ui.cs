@@ -35,6 +35,6 @@ namespace Backend.Tests
 
         public void Do(Action<TForm> action) => Form.Invoke(new MethodInvoker(() => action(Form)));
 
-        public static T Field<T>(object form, string name) => (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        public static T Field<T>(object form, string name) => (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.IgnoreCase).GetValue(form);
     }
 }
