@@ -135,6 +135,19 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void TextMeasureGrowsWithTextAndPadding()
+        {
+            using var label = new Label();
+            var one = TextMeasure.MeasureStringSize(label.Handle, label.Font, "W");
+            var ten = TextMeasure.MeasureStringSize(label.Handle, label.Font, "WWWWWWWWWW");
+            Assert.True(ten.Width > 5 * (one.Width - 3));
+            Assert.Equal(ten.Height, one.Height);
+            Assert.Equal(ten.Width + 7, TextMeasure.MeasureStringSize(label.Handle, label.Font, "WWWWWWWWWW", defaultPadding: 10).Width);
+            using var graphics = System.Drawing.Graphics.FromHwnd(label.Handle);
+            Assert.Equal((int)(200 * graphics.DpiY / 96), TextMeasure.ScaleToDpi(label.Handle, 200, TextMeasure.Axis.Vertical));
+        }
+
+        [Fact]
         public void SecureTextBoxHoldsText()
         {
             using var box = new SecureTextBox();
