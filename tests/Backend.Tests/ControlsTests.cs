@@ -53,7 +53,7 @@ namespace Backend.Tests
                 dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "pick");
             }
             Assert.NotNull(dialog);
-            dialog.Invoke(new MethodInvoker(() =>
+            dialog.BeginInvoke(new MethodInvoker(() =>
             {
                 Button answer = null;
                 Walk(dialog, control =>
@@ -70,7 +70,8 @@ namespace Backend.Tests
         [Fact]
         public void FileDialogRunnerReportsChosenFileAndCompletes()
         {
-            var file = Path.GetTempFileName();
+            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pick-" + Guid.NewGuid().ToString("N"))).FullName, "chosen.txt");
+            File.WriteAllText(file, "");
             Assert.Equal(file, RunFileDialog(file, true));
             Assert.Null(RunFileDialog(file, false));
         }

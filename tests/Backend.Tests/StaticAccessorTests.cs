@@ -27,6 +27,7 @@ namespace Backend.Tests
         {
             StaticAccessor.Disconnect(true);
             server.Stop();
+            if (Directory.Exists(logDir)) Directory.Delete(logDir, true);
         }
 
         private void Connect(int clientId = 7, bool console = false)
@@ -92,7 +93,7 @@ namespace Backend.Tests
             Assert.False(StaticAccessor.Connect("localhost", port, 3, logDir, false, out var code, out var description));
             Assert.Equal(3, code);
             Assert.NotNull(description);
-            Assert.Contains("502", StaticAccessor.GetErrorMessagesJson(10));
+            Assert.Contains("502", StaticAccessor.GetErrorMessagesJson(100));
         }
 
         [Fact]
@@ -194,6 +195,8 @@ namespace Backend.Tests
         public void RejectedAndUnknownOrdersReportErrors()
         {
             Connect();
+            // Errors of earlier sessions are read off first.
+            StaticAccessor.GetErrorMessagesJson(100);
             Assert.False(StaticAccessor.RequestOrderCancellation(12345));
             Assert.Equal(0, StaticAccessor.RequestOrderPlacement("not json"));
             var rejected = PlaceOrder("{\"Action\":\"BUY\",\"TotalQuantity\":0,\"OrderType\":\"MKT\"}");
