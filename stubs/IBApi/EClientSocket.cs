@@ -165,8 +165,8 @@ namespace IBApi
 
     /// <summary>
     /// Reads the TWS's messages on a thread of its own and signals each; processMsgs hands them to
-    /// the wrapper. When the connection closes, the socket turns disconnected and one more signal
-    /// wakes whoever waits.
+    /// the wrapper. When the connection closes, a TWS that went away is reported through the
+    /// wrapper's error(Exception), the socket turns disconnected and one more signal wakes whoever waits.
     /// </summary>
     public class EReader
     {
@@ -192,6 +192,7 @@ namespace IBApi
 
         private void Read()
         {
+            Exception lost = null;
             try
             {
                 string line;
@@ -200,11 +201,17 @@ namespace IBApi
                     messages.Enqueue(line);
                     signal.issueSignal();
                 }
+                lost = new IOException("The TWS closed the connection");
             }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException)
             {
+                lost = e;
             }
 
+            if (socket.IsConnected())
+            {
+                socket.Wrapper.error(lost);
+            }
             socket.ConnectionLost();
             signal.issueSignal();
         }

@@ -128,6 +128,11 @@ namespace TwsStandIn
                 Send("error", reqId, 10189, "Only BidAsk tick-by-tick data is served");
                 return;
             }
+            if (string.IsNullOrEmpty(contract?.Symbol))
+            {
+                Send("error", reqId, 200, "No security definition has been found for the request");
+                return;
+            }
             TickSubscriptions[reqId] = (contract, ignoreSize);
         }
 

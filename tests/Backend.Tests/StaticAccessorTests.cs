@@ -102,6 +102,7 @@ namespace Backend.Tests
             Connect();
             server.Stop();
             Until(() => Tuple.Create(!StaticAccessor.IsConnected(), ""));
+            Assert.Contains("\"ExceptionMessage\":\"", StaticAccessor.GetErrorMessagesJson(100));
             Assert.Equal(0, StaticAccessor.SubscribeToTickByTickData("AAPL", "USD", "STK", "SMART", false));
             Until(() => Tuple.Create(File.ReadAllText(Directory.GetFiles(Path.Combine(logDir, "7")).Single()).Contains("Closing session"), ""));
         }
@@ -119,6 +120,11 @@ namespace Backend.Tests
             string after = null;
             Assert.False(StaticAccessor.GetLastTickByTickDataJson(reqId, ref after));
             Assert.False(StaticAccessor.UnsubscribeFromTickByTickData(reqId));
+
+            var bad = StaticAccessor.SubscribeToTickByTickData("", "USD", "STK", "SMART", false);
+            var error = Until(() => { string j = null; return Tuple.Create(StaticAccessor.GetLastTickByTickDataJson(bad, ref j), j); });
+            Assert.Contains("\"ErrorCode\":200", error);
+            Assert.DoesNotContain("\"BidPrice\"", error);
         }
 
         [Fact]
