@@ -59,6 +59,29 @@ namespace FileDialogs
         }
 
         /// <summary>
+        /// Places the shared controls below the form's own fields, from <paramref name="top"/> down
+        /// and from <paramref name="tabIndex"/> on in tab order, and sizes the form to end below them.
+        /// </summary>
+        protected void PlaceSharedControls(int top, int tabIndex)
+        {
+            SyncIntervalLabel.Location = new System.Drawing.Point(5, top);
+            SyncIntervalLabel.TabIndex = tabIndex;
+            SyncIntervalNumericUpDown.Location = new System.Drawing.Point(5, top + 21);
+            SyncIntervalNumericUpDown.TabIndex = tabIndex + 1;
+            ValidationErrorLabel.Location = new System.Drawing.Point(5, top + 49);
+            ValidationErrorLabel.TabIndex = tabIndex + 2;
+            EnabledCheckBox.Location = new System.Drawing.Point(5, top + 72);
+            EnabledCheckBox.TabIndex = tabIndex + 3;
+            InfoLabel.Location = new System.Drawing.Point(5, top + 98);
+            InfoLabel.TabIndex = tabIndex + 4;
+            OkDialogButton.Location = new System.Drawing.Point(141, top + 87);
+            OkDialogButton.TabIndex = tabIndex + 5;
+            CancelDialogButton.Location = new System.Drawing.Point(219, top + 87);
+            CancelDialogButton.TabIndex = tabIndex + 6;
+            ClientSize = new System.Drawing.Size(299, top + 126);
+        }
+
+        /// <summary>
         /// Shows the given settings in the form's controls; false when nothing was shown.
         /// </summary>
         protected abstract bool PopulateFromSettings(TSettings settings);

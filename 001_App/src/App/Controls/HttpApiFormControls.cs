@@ -16,11 +16,7 @@ namespace App.Controls
         /// </summary>
         public static void Layout(Control.ControlCollection controls, TextBox apiBaseUrlTextBox, ComboBox endpointTypeComboBox, CheckBox syncPositionsAtStartupCheckBox, TextBox apiKeyTextBox, TextBox secretKeyTextBox, LabelTextBox secretKeyLabel, LabelTextBox apiKeyLabel, LabelTextBox endpointTypeLabel, LabelTextBox apiBaseUrlLabel, CheckBox logHeadersCheckBox)
         {
-            apiBaseUrlTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            apiBaseUrlTextBox.Location = new System.Drawing.Point(5, 84);
             apiBaseUrlTextBox.Name = StringTables.EncodedStrings.ResourceString45();
-            apiBaseUrlTextBox.Size = new System.Drawing.Size(289, 23);
-            apiBaseUrlTextBox.TabIndex = 5;
             endpointTypeComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             endpointTypeComboBox.FormattingEnabled = true;
             endpointTypeComboBox.ItemHeight = 15;
@@ -40,36 +36,10 @@ namespace App.Controls
             syncPositionsAtStartupCheckBox.TabIndex = 2;
             syncPositionsAtStartupCheckBox.Text = StringTables.EncodedStrings.ResourceString50();
             syncPositionsAtStartupCheckBox.UseVisualStyleBackColor = true;
-            apiKeyTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            apiKeyTextBox.Location = new System.Drawing.Point(5, 138);
             apiKeyTextBox.Name = StringTables.EncodedStrings.ResourceString51();
-            apiKeyTextBox.Size = new System.Drawing.Size(289, 23);
-            apiKeyTextBox.TabIndex = 7;
-            secretKeyTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            secretKeyTextBox.Location = new System.Drawing.Point(5, 192);
             secretKeyTextBox.Name = StringTables.EncodedStrings.ResourceString52();
-            secretKeyTextBox.Size = new System.Drawing.Size(289, 23);
-            secretKeyTextBox.TabIndex = 9;
-            secretKeyLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            secretKeyLabel.BackColor = System.Drawing.SystemColors.Control;
-            secretKeyLabel.BorderStyle = BorderStyle.None;
-            secretKeyLabel.Location = new System.Drawing.Point(5, 171);
-            secretKeyLabel.Margin = new Padding(3, 4, 3, 4);
             secretKeyLabel.Name = StringTables.EncodedStrings.ResourceString53();
-            secretKeyLabel.Size = new System.Drawing.Size(289, 18);
-            secretKeyLabel.TabIndex = 8;
-            secretKeyLabel.TabStop = false;
-            secretKeyLabel.Text = StringTables.EncodedStrings.ResourceString54();
-            apiKeyLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            apiKeyLabel.BackColor = System.Drawing.SystemColors.Control;
-            apiKeyLabel.BorderStyle = BorderStyle.None;
-            apiKeyLabel.Location = new System.Drawing.Point(5, 117);
-            apiKeyLabel.Margin = new Padding(3, 4, 3, 4);
             apiKeyLabel.Name = StringTables.EncodedStrings.ResourceString55();
-            apiKeyLabel.Size = new System.Drawing.Size(289, 18);
-            apiKeyLabel.TabIndex = 6;
-            apiKeyLabel.TabStop = false;
-            apiKeyLabel.Text = StringTables.EncodedStrings.ResourceString56();
             endpointTypeLabel.BackColor = System.Drawing.SystemColors.Control;
             endpointTypeLabel.BorderStyle = BorderStyle.None;
             endpointTypeLabel.Location = new System.Drawing.Point(5, 8);
@@ -79,16 +49,7 @@ namespace App.Controls
             endpointTypeLabel.TabIndex = 0;
             endpointTypeLabel.TabStop = false;
             endpointTypeLabel.Text = StringTables.EncodedStrings.ResourceString58();
-            apiBaseUrlLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            apiBaseUrlLabel.BackColor = System.Drawing.SystemColors.Control;
-            apiBaseUrlLabel.BorderStyle = BorderStyle.None;
-            apiBaseUrlLabel.Location = new System.Drawing.Point(5, 63);
-            apiBaseUrlLabel.Margin = new Padding(3, 4, 3, 4);
             apiBaseUrlLabel.Name = StringTables.EncodedStrings.ResourceString59();
-            apiBaseUrlLabel.Size = new System.Drawing.Size(289, 18);
-            apiBaseUrlLabel.TabIndex = 4;
-            apiBaseUrlLabel.TabStop = false;
-            apiBaseUrlLabel.Text = StringTables.EncodedStrings.ResourceString60();
             logHeadersCheckBox.AutoSize = true;
             logHeadersCheckBox.Location = new System.Drawing.Point(139, 43);
             logHeadersCheckBox.Name = StringTables.EncodedStrings.ResourceString61();
@@ -96,7 +57,32 @@ namespace App.Controls
             logHeadersCheckBox.TabIndex = 3;
             logHeadersCheckBox.Text = StringTables.EncodedStrings.ResourceString62();
             logHeadersCheckBox.UseVisualStyleBackColor = true;
-            controls.AddRange(new Control[] { apiBaseUrlTextBox, endpointTypeComboBox, syncPositionsAtStartupCheckBox, apiKeyTextBox, secretKeyTextBox, secretKeyLabel, apiKeyLabel, endpointTypeLabel, apiBaseUrlLabel, logHeadersCheckBox });
+            AddTextField(controls, apiBaseUrlLabel, apiBaseUrlTextBox, 63, 4, StringTables.EncodedStrings.ResourceString60());
+            AddTextField(controls, apiKeyLabel, apiKeyTextBox, 117, 6, StringTables.EncodedStrings.ResourceString56());
+            AddTextField(controls, secretKeyLabel, secretKeyTextBox, 171, 8, StringTables.EncodedStrings.ResourceString54());
+            controls.AddRange(new Control[] { endpointTypeComboBox, syncPositionsAtStartupCheckBox, endpointTypeLabel, logHeadersCheckBox });
+        }
+
+        /// <summary>
+        /// Places a full-width label at <paramref name="top"/> with its text box below it, gives
+        /// them two tab indices from <paramref name="tabIndex"/> on and adds both to the form.
+        /// </summary>
+        public static void AddTextField(Control.ControlCollection controls, LabelTextBox label, TextBox textBox, int top, int tabIndex, string text)
+        {
+            label.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            label.BackColor = System.Drawing.SystemColors.Control;
+            label.BorderStyle = BorderStyle.None;
+            label.Location = new System.Drawing.Point(5, top);
+            label.Margin = new Padding(3, 4, 3, 4);
+            label.Size = new System.Drawing.Size(289, 18);
+            label.TabIndex = tabIndex;
+            label.TabStop = false;
+            label.Text = text;
+            textBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            textBox.Location = new System.Drawing.Point(5, top + 21);
+            textBox.Size = new System.Drawing.Size(289, 23);
+            textBox.TabIndex = tabIndex + 1;
+            controls.AddRange(new Control[] { label, textBox });
         }
 
         public static void Populate(BaseHttpApiSettings<CommonEndpointType> settings, NumericUpDown syncIntervalNumericUpDown, ComboBox endpointTypeComboBox, TextBox apiBaseUrlTextBox, TextBox apiKeyTextBox, TextBox secretKeyTextBox, CheckBox syncPositionsAtStartupCheckBox, CheckBox logHeadersCheckBox)
