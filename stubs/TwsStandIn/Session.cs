@@ -92,11 +92,24 @@ namespace TwsStandIn
 
         public void reqCurrentTime() => Send("currentTime", DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 
+        /// <summary>
+        /// Answers error 200 for a contract with no symbol, as the TWS does for one it cannot find;
+        /// true when it did.
+        /// </summary>
+        private bool Undefined(int reqId, Contract contract)
+        {
+            if (!string.IsNullOrEmpty(contract?.Symbol))
+            {
+                return false;
+            }
+            Send("error", reqId, 200, "No security definition has been found for the request");
+            return true;
+        }
+
         public void reqContractDetails(int reqId, Contract contract)
         {
-            if (string.IsNullOrEmpty(contract?.Symbol))
+            if (Undefined(reqId, contract))
             {
-                Send("error", reqId, 200, "No security definition has been found for the request");
                 return;
             }
 
@@ -128,9 +141,8 @@ namespace TwsStandIn
                 Send("error", reqId, 10189, "Only BidAsk tick-by-tick data is served");
                 return;
             }
-            if (string.IsNullOrEmpty(contract?.Symbol))
+            if (Undefined(reqId, contract))
             {
-                Send("error", reqId, 200, "No security definition has been found for the request");
                 return;
             }
             TickSubscriptions[reqId] = (contract, ignoreSize);
