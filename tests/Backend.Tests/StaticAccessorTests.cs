@@ -63,6 +63,12 @@ namespace Backend.Tests
             return Tuple.Create(StaticAccessor.GetOrderStatusJson(orderId, null, ref json) && json != null, json);
         });
 
+        /// <summary>
+        /// Polls until the order's status holds the given part.
+        /// </summary>
+        private static string UntilStatus(int orderId, string part) =>
+            Until(() => { var j = OrderStatus(orderId); return Tuple.Create(j.Contains(part), j); });
+
         [Fact]
         public void ConnectsLogsAndDisconnects()
         {
@@ -155,7 +161,7 @@ namespace Backend.Tests
             Until(() => Tuple.Create(StaticAccessor.AllInitialPositionsReceived(), ""));
 
             var orderId = PlaceOrder("{\"Action\":\"BUY\",\"TotalQuantity\":10,\"OrderType\":\"MKT\"}");
-            Assert.Contains("\"Status\":\"Filled\"", Until(() => { var j = OrderStatus(orderId); return Tuple.Create(j.Contains("Filled"), j); }));
+            UntilStatus(orderId, "\"Status\":\"Filled\"");
 
             var position = Until(() => Tuple.Create(StaticAccessor.GetPositionDataJson("DU1000001", "AAPL", "USD", "STK", out var j), j));
             Assert.Contains("\"Volume\":10", position);
@@ -165,8 +171,8 @@ namespace Backend.Tests
             Assert.True(StaticAccessor.GetPositionsUpdatesJson(ref updates));
             Assert.Equal("[]", updates);
 
-            var after = Until(() => { string j = null; return Tuple.Create(StaticAccessor.GetAccountSummaryDataJson(summaryId, ref j) && j != null && j.Contains("GrossPositionValue"), j); });
-            Assert.DoesNotContain("\"Value\":\"100000.00\"", after.Substring(after.IndexOf("TotalCashValue")));
+            // The cash value leaves 100000.00 once the fill reaches the summary.
+            Until(() => { string j = null; return Tuple.Create(StaticAccessor.GetAccountSummaryDataJson(summaryId, ref j) && j != null && !j.Substring(j.IndexOf("TotalCashValue")).Contains("\"Value\":\"100000.00\""), j); });
 
             var execReq = StaticAccessor.RequestExecutions("{\"ClientId\":7}");
             var executions = Until(() => { string j = null; return Tuple.Create(StaticAccessor.GetExecutionsDataJson(execReq, ref j), j); });
@@ -192,7 +198,7 @@ namespace Backend.Tests
             Assert.Contains("\"TotalQuantity\":7", open);
 
             Assert.True(StaticAccessor.RequestOrderCancellation(orderId));
-            Until(() => { var j = OrderStatus(orderId); return Tuple.Create(j.Contains("\"Status\":\"Cancelled\""), j); });
+            UntilStatus(orderId, "\"Status\":\"Cancelled\"");
             Assert.True(StaticAccessor.GetOpenOrdersJson(ref open));
             Assert.Equal("[]", open);
         }
@@ -213,9 +219,9 @@ namespace Backend.Tests
 
             // The filled order is no longer working, so the TWS refuses to cancel it.
             var filled = PlaceOrder("{\"Action\":\"BUY\",\"TotalQuantity\":1,\"OrderType\":\"MKT\"}");
-            Until(() => { var j = OrderStatus(filled); return Tuple.Create(j.Contains("Filled"), j); });
+            UntilStatus(filled, "\"Status\":\"Filled\"");
             Assert.True(StaticAccessor.RequestOrderCancellation(filled));
-            Until(() => { var j = OrderStatus(filled); return Tuple.Create(j.Contains("\"ErrorCode\":135"), j); });
+            UntilStatus(filled, "\"ErrorCode\":135");
         }
 
         [Fact]
@@ -223,7 +229,7 @@ namespace Backend.Tests
         {
             Connect();
             var orderId = PlaceOrder("{\"Action\":\"SELL\",\"TotalQuantity\":3,\"OrderType\":\"MKT\"}");
-            Until(() => { var j = OrderStatus(orderId); return Tuple.Create(j.Contains("Filled"), j); });
+            UntilStatus(orderId, "\"Status\":\"Filled\"");
             Assert.True(StaticAccessor.ClearOrderData(orderId));
             var json = OrderStatus(orderId);
             Assert.Contains("reqExecutions", json);
