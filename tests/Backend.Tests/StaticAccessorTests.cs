@@ -215,7 +215,7 @@ namespace Backend.Tests
             var errors = Until(() => { var j = StaticAccessor.GetErrorMessagesJson(10); return Tuple.Create(j != null && j.Contains("201"), j); });
             Assert.Contains("\"RequestId\":" + rejected, errors);
             Assert.Null(StaticAccessor.GetErrorMessagesJson(10));
-            Assert.Contains("\"ErrorCode\":201", OrderStatus(rejected));
+            UntilStatus(rejected, "\"ErrorCode\":201");
 
             // The filled order is no longer working, so the TWS refuses to cancel it.
             var filled = PlaceOrder("{\"Action\":\"BUY\",\"TotalQuantity\":1,\"OrderType\":\"MKT\"}");

@@ -214,14 +214,15 @@ namespace TwsApiWrapper
         /// </summary>
         private void OrderStatusReceived(int orderId, OrderStatusMessage message)
         {
-            lock (_lockObj)
-            {
-                OrderData(orderId).Data = message;
-            }
-
+            // A finished order leaves the open orders before its status tells that it finished.
             if (message.Status == "Filled" || message.Status == "Cancelled")
             {
                 _openOrders.TryRemove(orderId, out _);
+            }
+
+            lock (_lockObj)
+            {
+                OrderData(orderId).Data = message;
             }
         }
         //-------------------------------------------

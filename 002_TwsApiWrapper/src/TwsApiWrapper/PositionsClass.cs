@@ -108,8 +108,9 @@ namespace TwsApiWrapper
                 SecType = message.Contract?.SecType
             };
             var key = Key(account, position.Symbol, position.Currency, position.SecType);
-            _positions[key] = position;
+            // Listed as an update before it shows, so a position read is already in the updates.
             _updatedPositions[key] = position;
+            _positions[key] = position;
         }
         //-------------------------------------------
         private void PositionEnded()
