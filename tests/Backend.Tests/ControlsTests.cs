@@ -20,11 +20,19 @@ namespace Backend.Tests
             dialog.Host.Close();
             Assert.True(dialog.Closed.Wait(10000));
             Assert.Same(dialog.Host, dialog.ClosedSender);
+            // A closed host shows again, with a new form.
+            var first = dialog.Form;
+            dialog.Show();
+            Assert.NotSame(first, dialog.Form);
+            dialog.Host.Close();
 
             var refreshed = new ShownDialog<Form>(() => new Form());
             refreshed.Host.Refresh();
             Assert.True(refreshed.Closed.Wait(10000));
             Assert.True(refreshed.Form.IsDisposed);
+            refreshed.Show();
+            Assert.False(refreshed.Form.IsDisposed);
+            refreshed.Host.Close();
         }
 
         private static void Walk(Control control, Action<Control> action)

@@ -16,10 +16,11 @@ namespace Backend.Tests
         public readonly ManualResetEventSlim Closed = new ManualResetEventSlim();
         public TForm Form;
         public object ClosedSender;
+        private readonly ManualResetEventSlim shown = new ManualResetEventSlim();
+        private Thread thread;
 
         public ShownDialog(Func<TForm> factory)
         {
-            var shown = new ManualResetEventSlim();
             Host = new DialogHost<TForm>(() =>
             {
                 Form = factory();
@@ -27,7 +28,18 @@ namespace Backend.Tests
                 return Form;
             });
             Host.AddClosedHandler((sender, e) => { ClosedSender = sender; Closed.Set(); });
-            Host.Start();
+            Show();
+        }
+
+        /// <summary>
+        /// Shows the form through the host once the thread that showed it before has ended.
+        /// </summary>
+        public void Show()
+        {
+            thread?.Join();
+            shown.Reset();
+            Closed.Reset();
+            thread = Host.Start();
             Assert.True(shown.Wait(20000), "the form was not shown");
         }
 

@@ -62,6 +62,7 @@ namespace App.Controls
         }
         protected override void OnFontChanged(EventArgs e)
         {
+            base.OnFontChanged(e);
             this.Size = this.MeasureTextSize();
             this.Invalidate();
         }

@@ -15,7 +15,7 @@ namespace App.Controls {
 		public DialogHost(Func<TForm> factory) => this.factory = factory;
 
 		public System.Windows.Forms.DialogResult ShowDialog() {
-			if (form is null) form = CreateForm();
+			if (form is null || form.IsDisposed) form = CreateForm();
 
 			return form.ShowDialog();
 		}
@@ -30,7 +30,7 @@ namespace App.Controls {
 		public void Refresh() => (form as System.Windows.Forms.Control)?.Invoke(new System.Windows.Forms.MethodInvoker(this.CloseAndDispose));
 		public void Dispose() => (form as System.ComponentModel.Component)?.Dispose();
 		protected override void Run(object state) {
-			if (form is null) form = CreateForm();
+			if (form is null || form.IsDisposed) form = CreateForm();
 
 			// When an owner is set, it is passed so the dialog stays modal to that window.
 			if (form.Owner is null)

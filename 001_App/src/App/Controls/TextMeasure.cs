@@ -37,7 +37,7 @@ namespace App.Controls
             float maxHeightDip = 10000,
             float defaultPadding = 3)
         {
-            var format = new StringFormat();
+            using var format = new StringFormat();
             // A single range spans the whole text, so at most one region comes back and its bounds
             // cover the full string rather than one line or character.
             format.SetMeasurableCharacterRanges(new[] { new CharacterRange(0, text.Length) });
@@ -54,6 +54,7 @@ namespace App.Controls
             {
                 layoutRect = stringRegions[0].GetBounds(gx);
             }
+            foreach (var region in stringRegions) region.Dispose();
 
             // Padding is added only to the width, after any conversion, and the casts truncate.
             // Example at 144 DPI: bounds 150 pixels wide give 150 * 96 / 144 = 100, plus 3 = 103
