@@ -231,12 +231,24 @@ namespace Backend.Tests
             var orderId = PlaceOrder("{\"Action\":\"SELL\",\"TotalQuantity\":3,\"OrderType\":\"MKT\"}");
             UntilStatus(orderId, "\"Status\":\"Filled\"");
             Assert.True(StaticAccessor.ClearOrderData(orderId));
+            // A poll still waiting when the session closes asks again in the next session.
+            string pending = null;
+            StaticAccessor.GetOrderStatusJson(orderId, null, ref pending);
+            StaticAccessor.Disconnect(false);
+            Connect();
             var json = OrderStatus(orderId);
             Assert.Contains("reqExecutions", json);
             Assert.Contains("\"Filled\":3", json);
             string unknown = null;
             Until(() => Tuple.Create(StaticAccessor.GetOrderStatusJson(orderId + 50, null, ref unknown), ""));
             Assert.Null(unknown);
+        }
+
+        [Fact]
+        public void CommissionReportsOfOneExecutionAreOneKey()
+        {
+            var reports = new System.Collections.Generic.HashSet<IBApi.CommissionReport> { new IBApi.CommissionReport { ExecId = "e1", Commission = 1 } };
+            Assert.Contains(new IBApi.CommissionReport { ExecId = "e1", Commission = 2 }, reports);
         }
 
         [Fact]

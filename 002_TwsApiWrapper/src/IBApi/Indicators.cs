@@ -48,12 +48,8 @@ namespace IBApi
         public override int GetHashCode()
         {
             int s1 = 662669467;
+            // Only ExecId, the one field that Equals compares.
             s1 = s1 * -1521134295 + System.Collections.Generic.EqualityComparer<string>.Default.GetHashCode(this.ExecId);
-            s1 = s1 * -1521134295 + this.Commission.GetHashCode();
-            s1 = s1 * -1521134295 + System.Collections.Generic.EqualityComparer<string>.Default.GetHashCode(this.Currency);
-            s1 = s1 * -1521134295 + this.RealizedPNL.GetHashCode();
-            s1 = s1 * -1521134295 + this.Yield.GetHashCode();
-            s1 = s1 * -1521134295 + this.YieldRedemptionDate.GetHashCode();
             return s1;
         }
     }

@@ -33,8 +33,12 @@ namespace Logging
 		/// Parameterless constructor
 		/// </summary>
 		[Obsolete("Should never be called directly from a code, only used for serialization", true)]
-		private CappedList() : this(0)
-		{ }
+		private CappedList()
+		{
+			// A deserialized list has no known cap, so it keeps every item it is given.
+			Capacity = int.MaxValue;
+			queue = new List<T0>();
+		}
 
 		/// <summary>
 		/// Parameter constructor
@@ -73,10 +77,10 @@ namespace Logging
 		/// <param name="item">item to add</param>
 		public void Add(T0 item)
 		{
-			// When full, ShiftAndFill with one item moves every element left by one, dropping the
-			// oldest. Example: capacity 3 with [a,b,c], adding d gives [b,c,d]. This costs time
-			// proportional to Capacity on each add.
-			if (queue.Count == Capacity)
+			// When full, or past a Capacity lowered since, ShiftAndFill with one item moves every
+			// element left by one, dropping the oldest. Example: capacity 3 with [a,b,c], adding d
+			// gives [b,c,d]. This costs time proportional to Capacity on each add.
+			if (queue.Count >= Capacity)
 				queue.ShiftAndFill(item);
 			else
 				queue.Add(item);

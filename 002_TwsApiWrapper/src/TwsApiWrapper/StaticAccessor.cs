@@ -67,6 +67,7 @@ namespace TwsApiWrapper
 		/// Connection state
 		/// </summary>
 		private static bool IsConnectionActive;
+		private static readonly object SessionLock = new object();
 		private static int? CurrentSessionClientId;
 		/// <summary>
 		/// Ticker class for requesting and storing market data TickByTick data
@@ -955,12 +956,16 @@ namespace TwsApiWrapper
 		/// <param name="clearOrdersStatusesData">Should clear orders statuses data as well</param>
 		private static void CloseSession(bool clearOrdersStatusesData)
 		{
-			// Full teardown runs only once per session. The flag is cleared first, so calls from
-			// the timer, the reader loop or Disconnect that arrive afterwards skip it.
-			if(IsConnectionActive)
+			// Full teardown runs only once per session. The flag is read and cleared under a lock,
+			// so calls from the timer, the reader loop or Disconnect that arrive meanwhile skip it.
+			bool wasActive;
+			lock (SessionLock)
 			{
+				wasActive = IsConnectionActive;
 				IsConnectionActive = false;
-
+			}
+			if(wasActive)
+			{
 				CurrentSessionClientId = null;
 
 				LogManager.rootLogger?.Debug("Dispatching logs before closing the session");
@@ -984,6 +989,8 @@ namespace TwsApiWrapper
 				Ticker?.Dispose();
 				Contracts?.ClearAllData();
 				Executions?.ClearAllData();
+				// The next session's executions manager knows none of these request ids.
+				OrderStatusDataBrokerToTwsRequests.Clear();
 				Positions?.UnsubscribeFromPositions();
 				AccountSummary?.CancelAllRequests();
 
