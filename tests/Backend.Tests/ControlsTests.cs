@@ -30,6 +30,8 @@ namespace Backend.Tests
             refreshed.Host.Refresh();
             Assert.True(refreshed.Closed.Wait(10000));
             Assert.True(refreshed.Form.IsDisposed);
+            refreshed.Host.Close();
+            refreshed.Host.Refresh();
             refreshed.Show();
             Assert.False(refreshed.Form.IsDisposed);
             refreshed.Host.Close();

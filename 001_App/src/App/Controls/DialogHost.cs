@@ -20,14 +20,15 @@ namespace App.Controls {
 			return form.ShowDialog();
 		}
 		/// <summary>
-		/// Closes the shown form on its own thread and waits for it.
+		/// Closes the shown form on its own thread and waits for it. Does nothing once the form is
+		/// disposed.
 		/// </summary>
-		public void Close() => (form as System.Windows.Forms.Control)?.Invoke(new System.Windows.Forms.MethodInvoker(form.Close));
+		public void Close() { if (form?.IsDisposed == false) form.Invoke(new System.Windows.Forms.MethodInvoker(form.Close)); }
 		/// <summary>
 		/// Runs the close and dispose on the form's own thread and waits for it to finish. Does
-		/// nothing if no form has been created yet.
+		/// nothing if no form has been created yet, or once it is disposed.
 		/// </summary>
-		public void Refresh() => (form as System.Windows.Forms.Control)?.Invoke(new System.Windows.Forms.MethodInvoker(this.CloseAndDispose));
+		public void Refresh() { if (form?.IsDisposed == false) form.Invoke(new System.Windows.Forms.MethodInvoker(this.CloseAndDispose)); }
 		public void Dispose() => (form as System.ComponentModel.Component)?.Dispose();
 		protected override void Run(object state) {
 			if (form is null || form.IsDisposed) form = CreateForm();
