@@ -36,7 +36,7 @@ namespace Logging
         /// <summary>
         /// Opens the file, creating the directory when needed
         /// </summary>
-        public void A()
+        public void Open()
         {
             Directory.CreateDirectory(_directory);
             _writer = new StreamWriter(Path.Combine(_directory, $"TwsApiWrapper_{DateTime.UtcNow:yyyyMMdd}.log"), true) { AutoFlush = true };
@@ -45,7 +45,7 @@ namespace Logging
         /// <summary>
         /// Flushes what was written to the file
         /// </summary>
-        public void B()
+        public void Flush()
         {
             lock (_lockObj)
             {
@@ -56,7 +56,7 @@ namespace Logging
         /// <summary>
         /// Closes the file
         /// </summary>
-        public void a()
+        public void Close()
         {
             lock (_lockObj)
             {

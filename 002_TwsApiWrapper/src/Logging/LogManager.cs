@@ -25,7 +25,7 @@ namespace Logging
         protected static ILogger GetLogger(Type type)
         {
             // Returns null while logging is disabled or before a factory exists.
-            return (IsEnabled() ? loggerFactory?.A(type) : null);
+            return (IsEnabled() ? loggerFactory?.CreateLogger(type) : null);
         }
 
         protected static void Initialize(Type type, string logDirectory, bool logToConsole)
@@ -64,7 +64,7 @@ namespace Logging
                     entryQueue = new BlockingCollection<LogEntry>();
                     loggerFactory = new LoggerFactory(entryQueue);
                     fileAppender = new FileAppender(logDirectory);
-                    fileAppender.A();
+                    fileAppender.Open();
                     // The capacity of 2 covers the file appender plus the optional console
                     // appender.
                     List<IAppender> appenders = new List<IAppender>(2) { fileAppender };
@@ -75,8 +75,8 @@ namespace Logging
                     }
 
                     logWriter = new LogWriter(entryQueue, appenders);
-                    logWriter.A();
-                    rootLogger = loggerFactory.A(type);
+                    logWriter.Start();
+                    rootLogger = loggerFactory.CreateLogger(type);
                 }
                 else
                 {
@@ -94,7 +94,7 @@ namespace Logging
 
         protected static void FlushFileAppender()
         {
-            fileAppender?.B();
+            fileAppender?.Flush();
         }
         
         protected static void Shutdown()
@@ -117,11 +117,11 @@ namespace Logging
         }
         private static void StopLogging()
         {
-            // The queue stops accepting entries before the writer is called with a five-second
-            // span.
+            // The queue stops accepting entries before the writer is stopped, waiting at most
+            // ShutdownTimeoutSeconds.
             entryQueue?.CompleteAdding();
-            logWriter?.A(TimeSpan.FromSeconds(5));
-            fileAppender?.a();
+            logWriter?.Stop(TimeSpan.FromSeconds(ShutdownTimeoutSeconds));
+            fileAppender?.Close();
             loggerType = null;
             // Clearing the directory makes IsEnabled false, so GetLogger returns null after a
             // stop.

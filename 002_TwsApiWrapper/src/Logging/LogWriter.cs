@@ -23,7 +23,7 @@ namespace Logging
         /// <summary>
         /// Starts writing
         /// </summary>
-        public void A()
+        public void Start()
         {
             _thread = new Thread(Write) { IsBackground = true };
             _thread.Start();
@@ -32,7 +32,7 @@ namespace Logging
         /// <summary>
         /// Writes what is queued and stops, waiting at most the given time
         /// </summary>
-        public void A(TimeSpan timeout)
+        public void Stop(TimeSpan timeout)
         {
             _queue.CompleteAdding();
             _thread?.Join(timeout);

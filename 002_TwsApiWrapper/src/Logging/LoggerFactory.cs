@@ -18,7 +18,7 @@ namespace Logging
         /// <summary>
         /// Returns a logger for the given type
         /// </summary>
-        public ILogger A(Type type) => new Logger(_queue, type);
+        public ILogger CreateLogger(Type type) => new Logger(_queue, type);
         //-----------------------------------------------------------------
         private class Logger : ILogger
         {
