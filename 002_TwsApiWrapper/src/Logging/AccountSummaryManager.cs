@@ -169,7 +169,7 @@ namespace Logging
                     {
                         // Serializes the gathered data and then drops it, so each batch is handed
                         // out only once.
-                        result = ObjectCloner.Serialize(requestData.Response);
+                        result = JsonSerializer.Serialize(requestData.Response);
                         requestData.Response = null;
                     }
                     else

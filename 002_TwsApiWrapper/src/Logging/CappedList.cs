@@ -6,13 +6,13 @@ namespace Logging
 	/// <summary>
 	/// List with a fixed capacity, the oldest items are dropped when it is full
 	/// </summary>
-	/// <typeparam name="T0">Type of the object we work with</typeparam>
-	public class CappedList<T0> : ICollection<T0>
+	/// <typeparam name="T">Type of the object we work with</typeparam>
+	public class CappedList<T> : ICollection<T>
 	{
 		/// <summary>
 		/// Queue itself
 		/// </summary>
-		private readonly List<T0> queue;
+		private readonly List<T> queue;
 
 		/// <summary>
 		/// Maximal number of items
@@ -37,13 +37,13 @@ namespace Logging
 		{
 			// A deserialized list has no known cap, so it keeps every item it is given.
 			Capacity = int.MaxValue;
-			queue = new List<T0>();
+			queue = new List<T>();
 		}
 
 		/// <summary>
 		/// Parameter constructor
 		/// </summary>
-		public CappedList(int size, T0 firstItem) : this(size)
+		public CappedList(int size, T firstItem) : this(size)
 		{
 			// The first item is added after the capacity check in the size constructor, so a size
 			// of 1 or more is required.
@@ -53,9 +53,9 @@ namespace Logging
 		/// <summary>
 		/// Parameter constructor
 		/// </summary>
-		public CappedList(int size, IEnumerable<T0> items) : this(size)
+		public CappedList(int size, IEnumerable<T> items) : this(size)
 		{
-			queue.AddRange(TimeConverter.TakeLastItems(items, size));
+			queue.AddRange(Extensions.TakeLastItems(items, size));
 		}
 
 		/// <summary>
@@ -68,14 +68,14 @@ namespace Logging
 
 			Capacity = size;
 			// The list is preallocated to the cap, so adding items never forces it to grow.
-			queue = new List<T0>(size);
+			queue = new List<T>(size);
 		}
 
 		/// <summary>
 		/// Adds item to the queue, the oldest item is dropped when the queue is full
 		/// </summary>
 		/// <param name="item">item to add</param>
-		public void Add(T0 item)
+		public void Add(T item)
 		{
 			// When full, or past a Capacity lowered since, ShiftAndFill with one item moves every
 			// element left by one, dropping the oldest. Example: capacity 3 with [a,b,c], adding d
@@ -91,7 +91,7 @@ namespace Logging
 		/// </summary>
 		/// <param name="item">item to remove</param>
 		/// <returns>True if the item was removed</returns>
-		public bool Remove(T0 item)
+		public bool Remove(T item)
 		{
 			// Removing an item frees a slot, so the next Add appends again instead of shifting.
 			return queue.Remove(item);
@@ -109,7 +109,7 @@ namespace Logging
 		/// Checks if queue contains item
 		/// </summary>
 		/// <param name="item">Item to check existsting of</param>
-		public bool Contains(T0 item)
+		public bool Contains(T item)
 		{
 			return queue.Contains(item);
 		}
@@ -117,7 +117,7 @@ namespace Logging
 		/// <summary>
 		/// Copies queue
 		/// </summary>
-		public void CopyTo(T0[] array, int arrayIndex)
+		public void CopyTo(T[] array, int arrayIndex)
 		{
 			queue.CopyTo(array, arrayIndex);
 		}
@@ -125,7 +125,7 @@ namespace Logging
 		/// <summary>
 		/// Returns enumerator over the queue
 		/// </summary>
-		public IEnumerator<T0> GetEnumerator()
+		public IEnumerator<T> GetEnumerator()
 		{
 			return queue.GetEnumerator();
 		}

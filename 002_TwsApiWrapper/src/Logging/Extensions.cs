@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Json;
 using System.Text;
 using JetBrains.Annotations;
@@ -11,7 +12,7 @@ namespace Logging
 	/// <summary>
 	/// Internal used extensions
 	/// </summary>
-	internal static partial class TimeConverter
+	internal static class Extensions
 	{
 		/// <summary>
 		/// Updates an array with new values but only swaps parameters with number of the new array values. Last old values are discarded
@@ -54,7 +55,7 @@ namespace Logging
 		/// <summary>
 		/// Converts a valid DateTime to its UTC unix timestamp representation
 		/// </summary>
-		public static ulong FromDateTime(this DateTime dateTime)
+		public static ulong ToUnixSeconds(this DateTime dateTime)
 		{
 			// DateTimeZero has Unspecified kind, and Subtract ignores Kind, so the caller must
 			// pass a UTC value. Fractions are truncated, so 1.9 s gives 1. Values before 1970 give
@@ -78,13 +79,22 @@ namespace Logging
 			return new string(chars);
 		}
 
+		/// <summary>
+		/// Returns the last <paramref name="count"/> items, in their order
+		/// </summary>
+		public static IEnumerable<T> TakeLastItems<T>(IEnumerable<T> items, int count)
+		{
+			var list = items.ToList();
+			return list.Skip(Math.Max(0, list.Count - count));
+		}
+
 		private static readonly DateTime DateTimeZero = new DateTime(1970, 1, 1);
 	}
 
 	/// <summary>
 	/// Json serialization helpers
 	/// </summary>
-	internal static class ObjectCloner
+	internal static class JsonSerializer
 	{
 		public static string Serialize<T>([CanBeNull] T objectToSerialize)
 		{

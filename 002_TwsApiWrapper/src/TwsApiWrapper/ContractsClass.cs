@@ -73,7 +73,7 @@ namespace TwsApiWrapper
                     return false;
                 }
 
-                json = ObjectCloner.Serialize(data);
+                json = JsonSerializer.Serialize(data);
                 return true;
             }
         }

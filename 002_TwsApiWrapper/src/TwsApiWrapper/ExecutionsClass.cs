@@ -52,7 +52,7 @@ namespace TwsApiWrapper
             ExecutionFilter filter;
             try
             {
-                filter = ObjectCloner.Deserialize<ExecutionFilter>(filterJson);
+                filter = JsonSerializer.Deserialize<ExecutionFilter>(filterJson);
             }
             catch (Exception ex)
             {
@@ -93,7 +93,7 @@ namespace TwsApiWrapper
 
             lock (_lockObj)
             {
-                json = ObjectCloner.Serialize(data);
+                json = JsonSerializer.Serialize(data);
             }
             return true;
         }

@@ -112,7 +112,7 @@ namespace TwsApiWrapper
         //-------------------------------------------
         public bool GetOpenOrdersJson(out string json)
         {
-            json = ObjectCloner.Serialize(_openOrders.Values.ToList());
+            json = JsonSerializer.Serialize(_openOrders.Values.ToList());
             return true;
         }
         //-------------------------------------------
@@ -129,7 +129,7 @@ namespace TwsApiWrapper
         {
             lock (_lockObj)
             {
-                json = ObjectCloner.Serialize(_ordersStatuses.Values.ToList());
+                json = JsonSerializer.Serialize(_ordersStatuses.Values.ToList());
             }
             return true;
         }
@@ -161,7 +161,7 @@ namespace TwsApiWrapper
 
             try
             {
-                var request = ObjectCloner.Deserialize<OrderRequest>(orderRequestJson);
+                var request = JsonSerializer.Deserialize<OrderRequest>(orderRequestJson);
                 if (request?.Contract != null && request.Order != null)
                 {
                     return request;

@@ -63,13 +63,13 @@ namespace TwsApiWrapper
         public bool GetUpdatedPositionsDataJson(out string json)
         {
             var updated = _updatedPositions.Keys.Select(key => _updatedPositions.TryRemove(key, out var position) ? position : null).Where(position => position != null).ToList();
-            json = ObjectCloner.Serialize(updated);
+            json = JsonSerializer.Serialize(updated);
             return true;
         }
         //-------------------------------------------
         public bool GetPositionsDataJson(string account, string secType, out string json)
         {
-            json = ObjectCloner.Serialize(_positions.Values.Where(position => position.Account == account && position.SecType == secType).ToList());
+            json = JsonSerializer.Serialize(_positions.Values.Where(position => position.Account == account && position.SecType == secType).ToList());
             return true;
         }
         //-------------------------------------------
@@ -82,7 +82,7 @@ namespace TwsApiWrapper
                 return false;
             }
 
-            json = ObjectCloner.Serialize(position);
+            json = JsonSerializer.Serialize(position);
             return true;
         }
         //-------------------------------------------

@@ -562,7 +562,7 @@ namespace TwsApiWrapper
 						LogManager.rootLogger?.Error($"{Constants.UNEXPECTED}, StaticAccessor::GetOpenOrdersJson, OrderId = {orderId}");
 					}
 
-					jsonData = ObjectCloner.Serialize(responseData);
+					jsonData = JsonSerializer.Serialize(responseData);
 					return true;
 				}
 				else
@@ -644,7 +644,7 @@ namespace TwsApiWrapper
 										ReceivedUnixTimeUtc = lastExecution.ReceivedUnixTimeUtc
 									};
 
-									jsonData = ObjectCloner.Serialize(responseData);
+									jsonData = JsonSerializer.Serialize(responseData);
 								}
 								else
 								{
@@ -935,7 +935,7 @@ namespace TwsApiWrapper
 				// Errors are dequeued, so each one is returned to callers only once. An empty
 				// batch gives null rather than an empty JSON array.
 				var errors = Errors.DequeueBatch(count);
-				return errors.Any() ? ObjectCloner.Serialize(errors) : null;
+				return errors.Any() ? JsonSerializer.Serialize(errors) : null;
 			}
 
 			return null;

@@ -89,7 +89,7 @@ namespace TwsApiWrapper
                     return false;
                 }
 
-                json = ObjectCloner.Serialize(data.LastMessage);
+                json = JsonSerializer.Serialize(data.LastMessage);
                 return true;
             }
         }

@@ -12,7 +12,7 @@ namespace TwsApiWrapper.Models
     {
         public DateTime ReceivedTimeUtc { get; set; }
         //--------------------------------------------------------------------
-        public ulong ReceivedUnixTimeUtc => TimeConverter.FromDateTime(ReceivedTimeUtc);
+        public ulong ReceivedUnixTimeUtc => Extensions.ToUnixSeconds(ReceivedTimeUtc);
         //--------------------------------------------------------------------
     }
 }

@@ -32,7 +32,7 @@ namespace TwsApiWrapper.Models.Messages
             var utcNow = DateTime.UtcNow;
             // DateTime ticks, 100 ns units counted from year 1, not Unix time.
             Timestamp = utcNow.Ticks;
-            UnixTime = TimeConverter.FromDateTime(utcNow);
+            UnixTime = Extensions.ToUnixSeconds(utcNow);
         }
         //-----------------------------------------------------------------
     }

@@ -20,7 +20,7 @@ namespace TwsApiWrapper.Models.Messages
         public double MktCapPrice { get; set; }
         public DateTime ReceivedTimeUtc { get; set; }
         //--------------------------------------------------------------------
-        public ulong ReceivedUnixTimeUtc => TimeConverter.FromDateTime(ReceivedTimeUtc);
+        public ulong ReceivedUnixTimeUtc => Extensions.ToUnixSeconds(ReceivedTimeUtc);
         //--------------------------------------------------------------------
     }
 }
