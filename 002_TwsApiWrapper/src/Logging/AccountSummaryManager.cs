@@ -218,7 +218,7 @@ namespace Logging
             }
         }
         //-------------------------------------------
-        private void AccountSummaryEnded(int obj)
+        private void AccountSummaryEnded(int reqId)
         {
             _accountSummaryIsReady = true;
             Logger?.LogInformation(StringTable.ResourceString80());

@@ -601,9 +601,9 @@ namespace TwsApiWrapper
 
 						// False means the reply is not complete yet. The mapping is kept so the
 						// next poll checks the same request.
-						if (Executions.GetExecutionDetails(duplicatedTwsRequestId, out ExecutionsDataResponse valueTuple))
+						if (Executions.GetExecutionDetails(duplicatedTwsRequestId, out ExecutionsDataResponse executionsData))
 						{
-							if (valueTuple != null)
+							if (executionsData != null)
 							{
 								// Once data arrives, the mapping and the request are both
 								// released, so a later poll for the same order sends a new
@@ -617,7 +617,7 @@ namespace TwsApiWrapper
 
 								// Picks the newest execution of this order. Times that do not
 								// parse sort as DateTime.MinValue and so come last.
-								var lastExecution = valueTuple.Executions.Select(d => d.Execution).Where(d => d != null && d.OrderId == orderId).OrderByDescending(d =>
+								var lastExecution = executionsData.Executions.Select(d => d.Execution).Where(d => d != null && d.OrderId == orderId).OrderByDescending(d =>
 									{
 										if (DateTime.TryParseExact(d.Time, Constants.ExecutionFilterDateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var executionTime))
 										{
@@ -640,7 +640,7 @@ namespace TwsApiWrapper
 										Filled = (decimal)lastExecution.Shares,
 										Remaining = decimal.Zero,
 										AvgFillPrice = (decimal)lastExecution.Price,
-										Errors = valueTuple.Errors,
+										Errors = executionsData.Errors,
 										ReceivedUnixTimeUtc = lastExecution.ReceivedUnixTimeUtc
 									};
 
@@ -1054,7 +1054,7 @@ namespace TwsApiWrapper
 
 			// The flag only controls whether "with " is added. The record is logged at Error level
 			// in both cases.
-			var logWarning = true;
+			var noDetails = true;
 			string linkSymbol = null;
 
 			string errorDescriptionString = null;
@@ -1062,7 +1062,7 @@ namespace TwsApiWrapper
 			{
 				errorDescriptionString = "Error Description: " + message.ErrorDescription + ". ";
 				linkSymbol = "(";
-				logWarning = false;
+				noDetails = false;
 			}
 
 			string errorCodeString = null;
@@ -1070,7 +1070,7 @@ namespace TwsApiWrapper
 			{
 				errorCodeString = $"{linkSymbol}Error Code: {message.ErrorCode.Value}";
 				linkSymbol = "(";
-				logWarning = false;
+				noDetails = false;
 			}
 
 			string requestIdString = null;
@@ -1078,14 +1078,14 @@ namespace TwsApiWrapper
 			{
 				requestIdString = $"{linkSymbol}RequestId: {message.RequestId.Value}";
 
-				logWarning = false;
+				noDetails = false;
 			}
 
 			// Only the parts that are present are joined. When none are present, the message has
 			// no details after "Error Message Received".
 			var infoString = (errorDescriptionString + errorCodeString + requestIdString).CapitalizeFirst();
 
-			LogManager.rootLogger.Error("Error Message Received " + (logWarning ? "" : "with ") + infoString, message.Exception);
+			LogManager.rootLogger.Error("Error Message Received " + (noDetails ? "" : "with ") + infoString, message.Exception);
 		}
 
 		/// <summary>
