@@ -9,6 +9,6 @@ namespace FileDialogs
     {
         protected sealed override void Run(object state) => Show(state);
 
-        protected abstract void Show(object obj);
+        protected abstract void Show(object state);
     }
 }

@@ -29,7 +29,7 @@ namespace App.Controls {
 		/// nothing if no form has been created yet, or once it is disposed.
 		/// </summary>
 		public void Refresh() { if (form?.IsDisposed == false) form.Invoke(new System.Windows.Forms.MethodInvoker(this.CloseAndDispose)); }
-		public void Dispose() => (form as System.ComponentModel.Component)?.Dispose();
+		public void Dispose() => form?.Dispose();
 		protected override void Run(object state) {
 			if (form is null || form.IsDisposed) form = CreateForm();
 

@@ -3,7 +3,7 @@ namespace App.Controls
     using System;
     using System.Windows.Forms;
 
-    internal delegate void ObjectEventHandler(Object p0, NoticeEventArgs p1);
+    internal delegate void ObjectEventHandler(object sender, NoticeEventArgs e);
 
     /// <summary>
     /// Extends IDisposable, so each host is released through Dispose or a using block.
@@ -12,9 +12,9 @@ namespace App.Controls
     {
         Guid GetId();
 
-        void AddClosedHandler(FormClosedEventHandler p0);
+        void AddClosedHandler(FormClosedEventHandler handler);
 
-        void RemoveClosedHandler(FormClosedEventHandler p0);
+        void RemoveClosedHandler(FormClosedEventHandler handler);
 
         void Close();
 

@@ -1,9 +1,7 @@
 namespace App.Controls
 {
-    using System;
-
     /// <summary>
     /// The Byte argument limits the first value to 0 through 255; the string may be null.
     /// </summary>
-    internal delegate void MessageHandler(Byte p0, String p1);
+    internal delegate void MessageHandler(byte code, string description);
 }

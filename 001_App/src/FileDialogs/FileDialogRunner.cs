@@ -6,7 +6,7 @@ namespace FileDialogs {
     /// <summary>
     /// The new() constraint lets Show build whichever FileDialog subtype is given.
     /// </summary>
-    internal class FileDialogRunner<T0> : AbstractDialogHelper where T0 : FileDialog, new() {
+    internal class FileDialogRunner<TDialog> : AbstractDialogHelper where TDialog : FileDialog, new() {
         private IWin32Window owner;
         private string initialDirectory;
         private string defaultExt;
@@ -37,17 +37,17 @@ namespace FileDialogs {
         public bool GetCheckPathExists() => checkPathExists;
         public void SetCheckPathExists(bool value) => checkPathExists = value;
 
-        public Action<T0> Configure { get; set; }
+        public Action<TDialog> Configure { get; set; }
 
         public Action<string> FileSelected { get; set; }
 
         public Action GetCompleted() => completed;
         public void SetCompleted(Action value) => completed = value;
 
-        protected override void Show(object obj)
+        protected override void Show(object state)
         {
             // The dialog is disposed once Show returns.
-            using (T0 dialog = new T0
+            using (TDialog dialog = new TDialog
             {
                 InitialDirectory = GetInitialDirectory(),
                 DefaultExt = GetDefaultExt(),
@@ -73,13 +73,13 @@ namespace FileDialogs {
         }
     }
 
-    internal class ValueHolder<T0> : FlagState {
-        private T0 value;
+    internal class ValueHolder<T> : FlagState {
+        private T value;
 
-        public T0 GetValue() => value;
+        public T GetValue() => value;
         /// <summary>
         /// Stores the value that GetValue returns.
         /// </summary>
-        public void IsEnabled(T0 value) => this.value = value;
+        public void SetValue(T value) => this.value = value;
     }
 }
