@@ -31,7 +31,7 @@ namespace Backend.Tests
             _ => new IbSettingsForm(directory)
         });
 
-        private static readonly string[] TextBoxes = { "apiBaseUrlTextBox", "apiKeyTextBox", "secretKeyTextBox", "extraTextBox1", "extraTextBox2", "extraTextBox3", "textBox1", "textBox2" };
+        private static readonly string[] TextBoxes = { "apiBaseUrlTextBox", "apiKeyTextBox", "secretKeyTextBox", "oneTimePasswordTextBox", "passphraseTextBox", "quoteCurrencyTextBox", "mtProfitCurrencyTextBox", "hostTextBox", "accountTextBox" };
 
         private static TextBox[] Boxes(Form form) => TextBoxes.Select(name => form.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.IgnoreCase)?.GetValue(form) as TextBox).Where(box => box != null).ToArray();
 
@@ -43,9 +43,9 @@ namespace Backend.Tests
             ShownDialog<Form>.Field<NumericUpDown>(form, "SyncIntervalNumericUpDown").Value = 90;
             if (form is IbSettingsForm)
             {
-                ShownDialog<Form>.Field<NumericUpDown>(form, "numericUpDown1").Value = 7497;
+                ShownDialog<Form>.Field<NumericUpDown>(form, "portNumericUpDown").Value = 7497;
                 ShownDialog<Form>.Field<ComboBox>(form, "modeComboBox").SelectedIndex = 1;
-                ShownDialog<Form>.Field<CheckBox>(form, "checkBox1").Checked = true;
+                ShownDialog<Form>.Field<CheckBox>(form, "writeLogToStdOutCheckBox").Checked = true;
             }
             else
             {
@@ -81,9 +81,9 @@ namespace Backend.Tests
                 for (var i = 0; i < boxes.Length; i++) Assert.Equal("value" + i, boxes[i].Text);
                 if (form is IbSettingsForm)
                 {
-                    Assert.Equal(7497m, ShownDialog<Form>.Field<NumericUpDown>(form, "numericUpDown1").Value);
+                    Assert.Equal(7497m, ShownDialog<Form>.Field<NumericUpDown>(form, "portNumericUpDown").Value);
                     Assert.Equal(1, ShownDialog<Form>.Field<ComboBox>(form, "modeComboBox").SelectedIndex);
-                    Assert.True(ShownDialog<Form>.Field<CheckBox>(form, "checkBox1").Checked);
+                    Assert.True(ShownDialog<Form>.Field<CheckBox>(form, "writeLogToStdOutCheckBox").Checked);
                 }
                 else
                 {
@@ -124,7 +124,7 @@ namespace Backend.Tests
             dialog.Do(form =>
             {
                 Assert.Equal(0, ShownDialog<Form>.Field<ComboBox>(form, "modeComboBox").SelectedIndex);
-                var host = ShownDialog<Form>.Field<TextBox>(form, "textBox1");
+                var host = ShownDialog<Form>.Field<TextBox>(form, "hostTextBox");
                 Assert.False(host.Enabled);
                 ShownDialog<Form>.Field<CheckBox>(form, "EnabledCheckBox").Checked = true;
                 Assert.True(host.Enabled);

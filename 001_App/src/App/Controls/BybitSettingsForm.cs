@@ -28,13 +28,13 @@ namespace App.Controls
 
         private CheckBox logHeadersCheckBox;
 
-        private LabelTextBox extraLabel1;
+        private LabelTextBox quoteCurrencyLabel;
 
-        private TextBox extraTextBox1;
+        private TextBox quoteCurrencyTextBox;
 
-        private LabelTextBox extraLabel2;
+        private LabelTextBox mtProfitCurrencyLabel;
 
-        private TextBox extraTextBox2;
+        private TextBox mtProfitCurrencyTextBox;
 
         private System.ComponentModel.IContainer components = null;
 

@@ -6,41 +6,41 @@ namespace App.Controls
 {
     internal partial class IbSettingsForm : global::FileDialogs.SettingsFormBase<IbSettings>
     {
-        private LabelTextBox label1;
+        private LabelTextBox portLabel;
 
-        private NumericUpDown numericUpDown1;
+        private NumericUpDown portNumericUpDown;
 
-        private LabelTextBox label2;
+        private LabelTextBox clientIdLabel;
 
-        private NumericUpDown numericUpDown2;
+        private NumericUpDown clientIdNumericUpDown;
 
-        private LabelTextBox label3;
+        private LabelTextBox hostLabel;
 
-        private TextBox textBox1;
+        private TextBox hostTextBox;
 
-        private LabelTextBox label4;
+        private LabelTextBox accountLabel;
 
-        private TextBox textBox2;
+        private TextBox accountTextBox;
 
         private LabelTextBox modeLabel;
 
         private ComboBox modeComboBox;
 
-        private LabelTextBox label5;
+        private LabelTextBox connectTimeoutLabel;
 
-        private NumericUpDown numericUpDown3;
+        private NumericUpDown connectTimeoutNumericUpDown;
 
-        private NumericUpDown numericUpDown4;
+        private NumericUpDown reconnectIntervalNumericUpDown;
 
-        private LabelTextBox label6;
+        private LabelTextBox reconnectIntervalLabel;
 
-        private LabelTextBox label7;
+        private LabelTextBox connectionOptionsLabel;
 
-        private LabelTextBox label8;
+        private LabelTextBox maxErrorMessagesLabel;
 
-        private NumericUpDown numericUpDown5;
+        private NumericUpDown maxErrorMessagesNumericUpDown;
 
-        private CheckBox checkBox1;
+        private CheckBox writeLogToStdOutCheckBox;
 
         private DetailsPanel detailsPanel;
 
@@ -60,7 +60,7 @@ namespace App.Controls
         {
             this.InitializeComponent();
             // Shrinks the details panel to one text box's height and keeps its width.
-            detailsPanel.Size = new System.Drawing.Size(detailsPanel.Width, textBox1.Height);
+            detailsPanel.Size = new System.Drawing.Size(detailsPanel.Width, hostTextBox.Height);
             // The items are plain strings, so SelectedItem is the string itself.
             modeComboBox.DataSource = ModeOptions;
             if (!this.TryLoadSettings())

@@ -14,9 +14,9 @@ namespace App.Controls
             }
 
             HttpApiFormControls.Populate(settings, base.SyncIntervalNumericUpDown, endpointTypeComboBox, apiBaseUrlTextBox, apiKeyTextBox, secretKeyTextBox, syncPositionsAtStartupCheckBox, logHeadersCheckBox);
-            extraTextBox1.Text = settings.OneTimePassword;
-            extraTextBox2.Text = settings.QuoteCurrency;
-            extraTextBox3.Text = settings.MtProfitCurrency;
+            oneTimePasswordTextBox.Text = settings.OneTimePassword;
+            quoteCurrencyTextBox.Text = settings.QuoteCurrency;
+            mtProfitCurrencyTextBox.Text = settings.MtProfitCurrency;
             return true;
         }
 
@@ -25,9 +25,9 @@ namespace App.Controls
             // Required values are trimmed and may not be empty; optional ones give null when empty.
             var settings = new KrakenSettings
             {
-                OneTimePassword = HttpApiFormControls.Optional(extraTextBox1),
-                QuoteCurrency = extraTextBox2.Text.Trim(),
-                MtProfitCurrency = HttpApiFormControls.Optional(extraTextBox3)
+                OneTimePassword = HttpApiFormControls.Optional(oneTimePasswordTextBox),
+                QuoteCurrency = quoteCurrencyTextBox.Text.Trim(),
+                MtProfitCurrency = HttpApiFormControls.Optional(mtProfitCurrencyTextBox)
             };
             bool valid = HttpApiFormControls.TryRead(settings, base.SyncIntervalNumericUpDown, endpointTypeComboBox, apiBaseUrlTextBox, apiKeyTextBox, secretKeyTextBox, syncPositionsAtStartupCheckBox, logHeadersCheckBox)
                 && !string.IsNullOrEmpty(settings.QuoteCurrency);
@@ -55,18 +55,18 @@ namespace App.Controls
             endpointTypeLabel = new LabelTextBox();
             apiBaseUrlLabel = new LabelTextBox();
             logHeadersCheckBox = new CheckBox();
-            extraLabel1 = new LabelTextBox();
-            extraTextBox1 = new TextBox();
-            extraLabel2 = new LabelTextBox();
-            extraTextBox2 = new TextBox();
-            extraLabel3 = new LabelTextBox();
-            extraTextBox3 = new TextBox();
+            oneTimePasswordLabel = new LabelTextBox();
+            oneTimePasswordTextBox = new TextBox();
+            quoteCurrencyLabel = new LabelTextBox();
+            quoteCurrencyTextBox = new TextBox();
+            mtProfitCurrencyLabel = new LabelTextBox();
+            mtProfitCurrencyTextBox = new TextBox();
             ((System.ComponentModel.ISupportInitialize)base.SyncIntervalNumericUpDown).BeginInit();
             SuspendLayout();
             HttpApiFormControls.Layout(Controls, apiBaseUrlTextBox, endpointTypeComboBox, syncPositionsAtStartupCheckBox, apiKeyTextBox, secretKeyTextBox, secretKeyLabel, apiKeyLabel, endpointTypeLabel, apiBaseUrlLabel, logHeadersCheckBox);
-            HttpApiFormControls.AddTextField(Controls, extraLabel1, extraTextBox1, 225, 10, StringTables.EncodedStrings.ResourceString154());
-            HttpApiFormControls.AddTextField(Controls, extraLabel2, extraTextBox2, 279, 12, StringTables.EncodedStrings.ResourceString152());
-            HttpApiFormControls.AddTextField(Controls, extraLabel3, extraTextBox3, 333, 14, StringTables.EncodedStrings.ResourceString153());
+            HttpApiFormControls.AddTextField(Controls, oneTimePasswordLabel, oneTimePasswordTextBox, 225, 10, StringTables.EncodedStrings.ResourceString154());
+            HttpApiFormControls.AddTextField(Controls, quoteCurrencyLabel, quoteCurrencyTextBox, 279, 12, StringTables.EncodedStrings.ResourceString152());
+            HttpApiFormControls.AddTextField(Controls, mtProfitCurrencyLabel, mtProfitCurrencyTextBox, 333, 14, StringTables.EncodedStrings.ResourceString153());
             AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f);
             AutoScaleMode = AutoScaleMode.Dpi;
             PlaceSharedControls(387, 16);

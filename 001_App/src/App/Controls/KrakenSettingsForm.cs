@@ -28,17 +28,17 @@ namespace App.Controls
 
         private CheckBox logHeadersCheckBox;
 
-        private LabelTextBox extraLabel1;
+        private LabelTextBox oneTimePasswordLabel;
 
-        private LabelTextBox extraLabel2;
+        private LabelTextBox quoteCurrencyLabel;
 
-        private TextBox extraTextBox1;
+        private TextBox oneTimePasswordTextBox;
 
-        private TextBox extraTextBox2;
+        private TextBox quoteCurrencyTextBox;
 
-        private LabelTextBox extraLabel3;
+        private LabelTextBox mtProfitCurrencyLabel;
 
-        private TextBox extraTextBox3;
+        private TextBox mtProfitCurrencyTextBox;
 
         private System.ComponentModel.IContainer components = null;
 

@@ -17,11 +17,11 @@ namespace App.Controls
             }
 
             HttpApiFormControls.Populate(settings, base.SyncIntervalNumericUpDown, endpointTypeComboBox, apiBaseUrlTextBox, apiKeyTextBox, secretKeyTextBox, syncPositionsAtStartupCheckBox, logHeadersCheckBox);
-            extraTextBox1.Text = settings.QuoteCurrency;
-            extraTextBox2.Text = settings.MtProfitCurrency;
-            extraTextBox3.Text = settings.Passphrase;
+            quoteCurrencyTextBox.Text = settings.QuoteCurrency;
+            mtProfitCurrencyTextBox.Text = settings.MtProfitCurrency;
+            passphraseTextBox.Text = settings.Passphrase;
             tradeModeComboBox.SelectedItem = tradeModeComboBox.Items.Cast<NamedValue<int?>>().FirstOrDefault(item => item.Value == (int?)settings.TradeMode);
-            extraCheckBox.Checked = settings.IsDemo;
+            isDemoCheckBox.Checked = settings.IsDemo;
             return true;
         }
 
@@ -30,11 +30,11 @@ namespace App.Controls
             // Required values are trimmed and may not be empty; optional ones give null when empty.
             var settings = new OkxSettings
             {
-                QuoteCurrency = extraTextBox1.Text.Trim(),
-                MtProfitCurrency = HttpApiFormControls.Optional(extraTextBox2),
-                Passphrase = extraTextBox3.Text.Trim(),
+                QuoteCurrency = quoteCurrencyTextBox.Text.Trim(),
+                MtProfitCurrency = HttpApiFormControls.Optional(mtProfitCurrencyTextBox),
+                Passphrase = passphraseTextBox.Text.Trim(),
                 TradeMode = (OkxTradeMode?)((NamedValue<int?>)tradeModeComboBox.SelectedItem)?.Value,
-                IsDemo = extraCheckBox.Checked
+                IsDemo = isDemoCheckBox.Checked
             };
             bool valid = HttpApiFormControls.TryRead(settings, base.SyncIntervalNumericUpDown, endpointTypeComboBox, apiBaseUrlTextBox, apiKeyTextBox, secretKeyTextBox, syncPositionsAtStartupCheckBox, logHeadersCheckBox)
                 && !string.IsNullOrEmpty(settings.QuoteCurrency)
@@ -63,21 +63,21 @@ namespace App.Controls
             endpointTypeLabel = new LabelTextBox();
             apiBaseUrlLabel = new LabelTextBox();
             logHeadersCheckBox = new CheckBox();
-            extraLabel1 = new LabelTextBox();
-            extraTextBox1 = new TextBox();
-            extraLabel2 = new LabelTextBox();
-            extraTextBox2 = new TextBox();
-            extraLabel3 = new LabelTextBox();
-            extraTextBox3 = new TextBox();
+            quoteCurrencyLabel = new LabelTextBox();
+            quoteCurrencyTextBox = new TextBox();
+            mtProfitCurrencyLabel = new LabelTextBox();
+            mtProfitCurrencyTextBox = new TextBox();
+            passphraseLabel = new LabelTextBox();
+            passphraseTextBox = new TextBox();
             tradeModeLabel = new LabelTextBox();
             tradeModeComboBox = new ComboBox();
-            extraCheckBox = new CheckBox();
+            isDemoCheckBox = new CheckBox();
             ((System.ComponentModel.ISupportInitialize)base.SyncIntervalNumericUpDown).BeginInit();
             SuspendLayout();
             HttpApiFormControls.Layout(Controls, apiBaseUrlTextBox, endpointTypeComboBox, syncPositionsAtStartupCheckBox, apiKeyTextBox, secretKeyTextBox, secretKeyLabel, apiKeyLabel, endpointTypeLabel, apiBaseUrlLabel, logHeadersCheckBox);
-            HttpApiFormControls.AddTextField(Controls, extraLabel1, extraTextBox1, 225, 10, StringTables.EncodedStrings.ResourceString152());
-            HttpApiFormControls.AddTextField(Controls, extraLabel2, extraTextBox2, 279, 12, StringTables.EncodedStrings.ResourceString153());
-            HttpApiFormControls.AddTextField(Controls, extraLabel3, extraTextBox3, 333, 14, StringTables.EncodedStrings.ResourceString155());
+            HttpApiFormControls.AddTextField(Controls, quoteCurrencyLabel, quoteCurrencyTextBox, 225, 10, StringTables.EncodedStrings.ResourceString152());
+            HttpApiFormControls.AddTextField(Controls, mtProfitCurrencyLabel, mtProfitCurrencyTextBox, 279, 12, StringTables.EncodedStrings.ResourceString153());
+            HttpApiFormControls.AddTextField(Controls, passphraseLabel, passphraseTextBox, 333, 14, StringTables.EncodedStrings.ResourceString155());
             tradeModeLabel.BackColor = System.Drawing.SystemColors.Control;
             tradeModeLabel.BorderStyle = BorderStyle.None;
             tradeModeLabel.Location = new System.Drawing.Point(5, 387);
@@ -92,18 +92,18 @@ namespace App.Controls
             tradeModeComboBox.Location = new System.Drawing.Point(5, 408);
             tradeModeComboBox.Size = new System.Drawing.Size(113, 23);
             tradeModeComboBox.TabIndex = 17;
-            extraCheckBox.AutoSize = true;
-            extraCheckBox.Location = new System.Drawing.Point(139, 410);
-            extraCheckBox.Size = new System.Drawing.Size(90, 19);
-            extraCheckBox.TabIndex = 18;
-            extraCheckBox.Text = StringTables.EncodedStrings.ResourceString156();
-            extraCheckBox.UseVisualStyleBackColor = true;
+            isDemoCheckBox.AutoSize = true;
+            isDemoCheckBox.Location = new System.Drawing.Point(139, 410);
+            isDemoCheckBox.Size = new System.Drawing.Size(90, 19);
+            isDemoCheckBox.TabIndex = 18;
+            isDemoCheckBox.Text = StringTables.EncodedStrings.ResourceString156();
+            isDemoCheckBox.UseVisualStyleBackColor = true;
             AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f);
             AutoScaleMode = AutoScaleMode.Dpi;
             PlaceSharedControls(441, 19);
             Controls.Add(tradeModeLabel);
             Controls.Add(tradeModeComboBox);
-            Controls.Add(extraCheckBox);
+            Controls.Add(isDemoCheckBox);
             Margin = new Padding(5);
             StartPosition = FormStartPosition.CenterParent;
             ((System.ComponentModel.ISupportInitialize)base.SyncIntervalNumericUpDown).EndInit();

@@ -30,19 +30,19 @@ namespace App.Controls
 
         private CheckBox logHeadersCheckBox;
 
-        private LabelTextBox extraLabel1;
+        private LabelTextBox quoteCurrencyLabel;
 
-        private LabelTextBox extraLabel2;
+        private LabelTextBox mtProfitCurrencyLabel;
 
-        private TextBox extraTextBox1;
+        private TextBox quoteCurrencyTextBox;
 
-        private TextBox extraTextBox2;
+        private TextBox mtProfitCurrencyTextBox;
 
-        private LabelTextBox extraLabel3;
+        private LabelTextBox passphraseLabel;
 
-        private TextBox extraTextBox3;
+        private TextBox passphraseTextBox;
 
-        private CheckBox extraCheckBox;
+        private CheckBox isDemoCheckBox;
 
         private LabelTextBox tradeModeLabel;
 
