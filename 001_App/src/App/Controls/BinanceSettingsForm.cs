@@ -39,13 +39,12 @@ namespace App.Controls
             // The controls are created here, before the combo is bound.
             this.InitializeComponent();
             // Each endpoint item holds the enum's int value and its name.
-            endpointTypeComboBox.DataSource = (from a in (from CommonEndpointType a in Enum.GetValues(typeof(CommonEndpointType)).Cast<CommonEndpointType>()
-                                                          select new NamedValue<int>
-                                                          {
-                                                              Value = (int)a,
-                                                              Name = a.ToString()
-                                                          })
-                                               select a).ToArray();
+            endpointTypeComboBox.DataSource = (from CommonEndpointType endpointType in Enum.GetValues(typeof(CommonEndpointType))
+                                               select new NamedValue<int>
+                                               {
+                                                   Value = (int)endpointType,
+                                                   Name = endpointType.ToString()
+                                               }).ToArray();
             endpointTypeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
             endpointTypeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
             // Loading must follow the binding so the stored endpoint can match an item.

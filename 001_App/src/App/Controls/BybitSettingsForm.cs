@@ -51,13 +51,12 @@ namespace App.Controls
             // Must run first because the lines below use the controls it creates.
             this.InitializeComponent();
             // One item per CommonEndpointType member, holding the member's int value and its name.
-            endpointTypeComboBox.DataSource = (from a in (from CommonEndpointType a in Enum.GetValues(typeof(CommonEndpointType)).Cast<CommonEndpointType>()
-                                                          select new NamedValue<int>
-                                                          {
-                                                              Value = (int)a,
-                                                              Name = a.ToString()
-                                                          })
-                                               select a).ToArray();
+            endpointTypeComboBox.DataSource = (from CommonEndpointType endpointType in Enum.GetValues(typeof(CommonEndpointType))
+                                               select new NamedValue<int>
+                                               {
+                                                   Value = (int)endpointType,
+                                                   Name = endpointType.ToString()
+                                               }).ToArray();
             endpointTypeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
             endpointTypeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
             // Runs after binding so a saved endpoint finds a matching item.

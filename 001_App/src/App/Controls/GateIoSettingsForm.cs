@@ -52,13 +52,12 @@ namespace App.Controls
             this.InitializeComponent();
             // Lists every CommonEndpointType member by its int value. The direct cast requires
             // each value to fit in int.
-            endpointTypeComboBox.DataSource = (from a in (from CommonEndpointType a in Enum.GetValues(typeof(CommonEndpointType)).Cast<CommonEndpointType>()
-                                                          select new NamedValue<int>
-                                                          {
-                                                              Value = (int)a,
-                                                              Name = a.ToString()
-                                                          })
-                                               select a).ToArray();
+            endpointTypeComboBox.DataSource = (from CommonEndpointType endpointType in Enum.GetValues(typeof(CommonEndpointType))
+                                               select new NamedValue<int>
+                                               {
+                                                   Value = (int)endpointType,
+                                                   Name = endpointType.ToString()
+                                               }).ToArray();
             endpointTypeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
             endpointTypeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
             // Loading comes last so the bound combo can take the saved endpoint. The base class

@@ -49,13 +49,12 @@ namespace App.Controls
             this.InitializeComponent();
             // Each enum member becomes a NamedValue holding its int value. Convert.ToInt32 throws
             // OverflowException for a member outside the int range.
-            EndpointTypeComboBox.DataSource = (from a in (from TEndpointType a in Enum.GetValues(typeof(TEndpointType)).Cast<TEndpointType>()
-                                                          select new NamedValue<int>
-                                                          {
-                                                              Value = Convert.ToInt32(a),
-                                                              Name = a.ToString()
-                                                          })
-                                               select a).ToArray();
+            EndpointTypeComboBox.DataSource = (from TEndpointType endpointType in Enum.GetValues(typeof(TEndpointType))
+                                               select new NamedValue<int>
+                                               {
+                                                   Value = Convert.ToInt32(endpointType),
+                                                   Name = endpointType.ToString()
+                                               }).ToArray();
             EndpointTypeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
             EndpointTypeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
             // Loading runs only after the combo is bound, so the saved endpoint can be matched to
@@ -69,7 +68,7 @@ namespace App.Controls
             {
                 // A missing interval falls back to 180 seconds. A value outside the up-down's
                 // Minimum..Maximum throws ArgumentOutOfRangeException.
-                base.SyncIntervalNumericUpDown.Value = (decimal)(uint)(settings.PositionsSyncIntervalSeconds ?? 180);
+                base.SyncIntervalNumericUpDown.Value = settings.PositionsSyncIntervalSeconds ?? BaseSettings.DefaultSyncIntervalValue;
                 // Converted to int because the items hold int values, and a boxed enum would not
                 // equal them.
                 EndpointTypeComboBox.SelectedValue = Convert.ToInt32(settings.EndpointType);
@@ -88,32 +87,31 @@ namespace App.Controls
         {
             // URL, API key and secret are trimmed, and all three are required. If any is empty,
             // Result is left unchanged and the validation label shows.
-            string text = ApiBaseUrlTextBox.Text.Trim();
-            string text2 = ApiKeyTextBox.Text.Trim();
-            string text3 = SecretKeyTextBox.Text.Trim();
-            TSettings val;
-            bool flag;
+            string apiBaseUrl = ApiBaseUrlTextBox.Text.Trim();
+            string apiKey = ApiKeyTextBox.Text.Trim();
+            string secretKey = SecretKeyTextBox.Text.Trim();
+            bool built;
             // The uint cast drops the interval's fraction, so 90.7 becomes 90.
-            if (!string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(text2) && !string.IsNullOrEmpty(text3) && this.CastToSettings(new BaseHttpApiSettings<TEndpointType>
+            if (!string.IsNullOrEmpty(apiBaseUrl) && !string.IsNullOrEmpty(apiKey) && !string.IsNullOrEmpty(secretKey) && this.CastToSettings(new BaseHttpApiSettings<TEndpointType>
             {
                 PositionsSyncIntervalSeconds = (uint)base.SyncIntervalNumericUpDown.Value,
                 EndpointType = (TEndpointType)EndpointTypeComboBox.SelectedValue,
-                ApiBaseUrl = text,
-                ApiKey = text2,
-                SecretKey = text3,
+                ApiBaseUrl = apiBaseUrl,
+                ApiKey = apiKey,
+                SecretKey = secretKey,
                 SyncPositionsAtStartup = SyncPositionsAtStartupCheckBox.Checked,
                 LogHeaders = LogHeadersCheckBox.Checked
-            }, out val))
+            }, out TSettings settings))
             {
-                Result = val;
-                flag = true;
+                Result = settings;
+                built = true;
             }
             else
             {
-                flag = false;
+                built = false;
             }
-            base.ValidationErrorLabel.Visible = !flag;
-            return flag;
+            base.ValidationErrorLabel.Visible = !built;
+            return built;
         }
 
         /// <summary>

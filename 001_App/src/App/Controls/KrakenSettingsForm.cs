@@ -49,13 +49,12 @@ namespace App.Controls
             this.InitializeComponent();
             // Every CommonEndpointType member is offered, each item carrying its int value and its
             // name. The cast requires the values to fit in int.
-            endpointTypeComboBox.DataSource = (from a in (from CommonEndpointType a in Enum.GetValues(typeof(CommonEndpointType)).Cast<CommonEndpointType>()
-                                                          select new NamedValue<int>
-                                                          {
-                                                              Value = (int)a,
-                                                              Name = a.ToString()
-                                                          })
-                                               select a).ToArray();
+            endpointTypeComboBox.DataSource = (from CommonEndpointType endpointType in Enum.GetValues(typeof(CommonEndpointType))
+                                               select new NamedValue<int>
+                                               {
+                                                   Value = (int)endpointType,
+                                                   Name = endpointType.ToString()
+                                               }).ToArray();
             endpointTypeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
             endpointTypeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
             // Must follow the binding, or the saved endpoint would have no item to select.

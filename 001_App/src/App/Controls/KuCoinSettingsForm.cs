@@ -49,13 +49,12 @@ namespace App.Controls
             this.InitializeComponent();
             // Offers every CommonEndpointType member, storing its int value for matching and its
             // name for display.
-            endpointTypeComboBox.DataSource = (from a in (from CommonEndpointType a in Enum.GetValues(typeof(CommonEndpointType)).Cast<CommonEndpointType>()
-                                                          select new NamedValue<int>
-                                                          {
-                                                              Value = (int)a,
-                                                              Name = a.ToString()
-                                                          })
-                                               select a).ToArray();
+            endpointTypeComboBox.DataSource = (from CommonEndpointType endpointType in Enum.GetValues(typeof(CommonEndpointType))
+                                               select new NamedValue<int>
+                                               {
+                                                   Value = (int)endpointType,
+                                                   Name = endpointType.ToString()
+                                               }).ToArray();
             endpointTypeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
             endpointTypeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
             // Called after binding so the saved endpoint can select an existing item.

@@ -54,13 +54,12 @@ namespace App.Controls
             : base(StringTables.EncodedStrings.ResourceString86(), StringTables.EncodedStrings.ResourceString87(), directory)
         {
             this.InitializeComponent();
-            endpointTypeComboBox.DataSource = (from a in (from CommonEndpointType a in Enum.GetValues(typeof(CommonEndpointType)).Cast<CommonEndpointType>()
-                                                          select new NamedValue<int>
-                                                          {
-                                                              Value = (int)a,
-                                                              Name = a.ToString()
-                                                          })
-                                               select a).ToArray();
+            endpointTypeComboBox.DataSource = (from CommonEndpointType endpointType in Enum.GetValues(typeof(CommonEndpointType))
+                                               select new NamedValue<int>
+                                               {
+                                                   Value = (int)endpointType,
+                                                   Name = endpointType.ToString()
+                                               }).ToArray();
             endpointTypeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
             endpointTypeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
             // Fills the trade modes once for the initial endpoint before the handler is attached,
@@ -82,33 +81,33 @@ namespace App.Controls
             // state rather than forced on.
             bool enabled = endpointTypeComboBox.Enabled;
             endpointTypeComboBox.Enabled = false;
-            System.Collections.Generic.IEnumerable<OkxTradeMode> enumerable = Enum.GetValues(typeof(OkxTradeMode)).Cast<OkxTradeMode>();
-            int selectedIndex;
+            System.Collections.Generic.IEnumerable<OkxTradeMode> tradeModes = Enum.GetValues(typeof(OkxTradeMode)).Cast<OkxTradeMode>();
+            int selectedTradeMode;
             // A null SelectedValue cannot be unboxed, so this throws when no endpoint is selected.
             if ((CommonEndpointType)endpointTypeComboBox.SelectedValue == CommonEndpointType.Spot)
             {
-                enumerable = enumerable.Where((OkxTradeMode u) => u == OkxTradeMode.Cash);
-                selectedIndex = 0;
+                tradeModes = tradeModes.Where(mode => mode == OkxTradeMode.Cash);
+                selectedTradeMode = (int)OkxTradeMode.Cash;
             }
             else
             {
-                enumerable = enumerable.Where((OkxTradeMode u) => u != OkxTradeMode.Cash);
-                selectedIndex = 1;
+                tradeModes = tradeModes.Where(mode => mode != OkxTradeMode.Cash);
+                selectedTradeMode = (int)OkxTradeMode.IsolatedMargin;
             }
-            tradeModeComboBox.DataSource = (from u in enumerable
+            tradeModeComboBox.DataSource = (from mode in tradeModes
                                             select new NamedValue<int?>
                                             {
                                                 // The display name comes from the member's
                                                 // DescriptionAttribute and falls back to the enum
                                                 // name.
-                                                Value = (int?)u,
-                                                Name = ((DescriptionAttribute)Attribute.GetCustomAttribute(u.GetType().GetField(u.ToString()), typeof(DescriptionAttribute)))?.Description ?? u.ToString()
+                                                Value = (int?)mode,
+                                                Name = ((DescriptionAttribute)Attribute.GetCustomAttribute(mode.GetType().GetField(mode.ToString()), typeof(DescriptionAttribute)))?.Description ?? mode.ToString()
                                             }).ToArray();
             tradeModeComboBox.ValueMember = StringTables.EncodedStrings.ResourceString43();
             tradeModeComboBox.DisplayMember = StringTables.EncodedStrings.ResourceString44();
-            // SelectedValue is matched against item values, so 0 or 1 selects the trade mode with
-            // that number rather than a list position.
-            tradeModeComboBox.SelectedValue = selectedIndex;
+            // SelectedValue is matched against item values, so this selects the trade mode with that
+            // number rather than a list position.
+            tradeModeComboBox.SelectedValue = selectedTradeMode;
             endpointTypeComboBox.Enabled = enabled;
         }
 

@@ -20,7 +20,7 @@ namespace App.Controls
             {
                 return;
             }
-            List<int> flexibleColumns = new System.Collections.Generic.List<int>(ColumnStyles.Count);
+            List<int> flexibleColumns = new List<int>(ColumnStyles.Count);
             float totalWidth = 0f;
             int[] columnWidths = GetColumnWidths();
             for (int i = 0; i < ColumnStyles.Count; i++)
@@ -35,8 +35,8 @@ namespace App.Controls
             // and 100. The counter runs from 1; a column whose counter exceeds the remainder gets
             // the base width, and the others get one more pixel. With no flexible columns the
             // loop does nothing.
-            double baseWidth = Math.Truncate((double)totalWidth / (double)flexibleColumns.Count);
-            float remainder = totalWidth % (float)flexibleColumns.Count;
+            double baseWidth = Math.Truncate((double)totalWidth / flexibleColumns.Count);
+            float remainder = totalWidth % flexibleColumns.Count;
             int position = 0;
             for (int j = 0; j < flexibleColumns.Count; j++)
             {
@@ -44,7 +44,7 @@ namespace App.Controls
                 // nothing.
                 ColumnStyles[flexibleColumns[j]].SizeType = SizeType.Absolute;
                 position++;
-                ColumnStyles[flexibleColumns[j]].Width = ((float)position > remainder) ? ((float)baseWidth) : ((float)baseWidth + 1f);
+                ColumnStyles[flexibleColumns[j]].Width = (position > remainder) ? ((float)baseWidth) : ((float)baseWidth + 1f);
             }
         }
 
