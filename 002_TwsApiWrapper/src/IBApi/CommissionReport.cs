@@ -23,26 +23,24 @@ namespace IBApi
         /// </summary>
         public override bool Equals(object other)
         {
-            bool boolTemp;
             CommissionReport report = other as CommissionReport;
             if (report == null)
             {
-                boolTemp = false;
+                return false;
             }
             else
             {
                 // Reference check, because no == operator is declared on this class.
                 if (this == other)
                 {
-                    boolTemp = true;
+                    return true;
                 }
                 else
                 {
                     // string.Equals treats two null ExecIds as equal.
-                    boolTemp = string.Equals(this.ExecId, report.ExecId);
+                    return string.Equals(this.ExecId, report.ExecId);
                 }
             }
-            return boolTemp;
         }
 
         public override int GetHashCode()
@@ -51,32 +49,6 @@ namespace IBApi
             // Only ExecId, the one field that Equals compares.
             s1 = s1 * -1521134295 + System.Collections.Generic.EqualityComparer<string>.Default.GetHashCode(this.ExecId);
             return s1;
-        }
-    }
-
-    public class ContractDescription
-    {
-        public Contract Contract { get; set; }
-        public string[] DerivativeSecTypes { get; set; }
-
-        public ContractDescription()
-        {
-            Contract = new Contract();
-        }
-
-        public ContractDescription(Contract contract, string[] derivativeSecTypes)
-        {
-            this.Contract = contract;
-            this.DerivativeSecTypes = derivativeSecTypes;
-        }
-
-        /// <summary>
-        /// Contract and DerivativeSecTypes must both be non-null here, or this throws; an empty
-        /// array prints as empty brackets.
-        /// </summary>
-        public override string ToString()
-        {
-            return this.Contract.ToString() + " derivativeSecTypes [" + string.Join(", ", this.DerivativeSecTypes) + "]";
         }
     }
 }
