@@ -1,4 +1,4 @@
-// Stand-in for the hidden string table StringTables.EncodedStrings of the original build (UI strings of 001_App).
+// Stand-in for the hidden string table StringTables.EncodedStrings of the original build (UI strings of the settings dialogs and controls).
 // The texts stay hidden: each key returns its own name, nothing is decoded.
 namespace StringTables
 {

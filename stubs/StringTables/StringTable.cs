@@ -1,4 +1,4 @@
-// Stand-in for the hidden string table Localization.StringTable of the original build (log strings of 002_TwsApiWrapper).
+// Stand-in for the hidden string table Localization.StringTable of the original build (log strings of the TWS API wrapper).
 // The texts stay hidden: each key returns its own name, nothing is decoded.
 namespace Localization
 {
